@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class Player_NetworkSetup : NetworkBehaviour {
+
+	void OnStartServer()
+	{
+		// Movement components are turned off on the server side and turned on for clients.
+		GetComponent<CharacterController>().enabled = false;
+		GetComponent<PlayerController>().enabled = false;
+
+	}
+
+	void OnStartClient()
+	{
+
+		GetComponent<CharacterController>().enabled = true;
+		GetComponent<PlayerController>().enabled = true;
+	}
+}
