@@ -52,6 +52,7 @@ public class Main : MonoBehaviour
 	}
 
 	void Awake(){
+		AppPlayerPrefs.checkFirstInit();
 		MainActivity.getInstance().init();
 		// This keeps the screen from dimming or locking while the game runs.
 		Screen.sleepTimeout=(int)SleepTimeout.NeverSleep;

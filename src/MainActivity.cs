@@ -34,8 +34,8 @@ public class MainActivity : Activity {
 	public List<PlayerData> players_data = new List<PlayerData>();
 
 	/// <summary>
-	/// Created lazily on first access. Awake runs inside AddComponent, before _instance is
-	/// assigned, so Awake must not call getInstance.
+	/// Created lazily on first access. Awake runs inside AddComponent and sets _instance itself,
+	/// so a getInstance reached from Awake (the first-run UpdateField) makes no second instance.
 	/// </summary>
 	public static MainActivity getInstance() {
 		if (_instance == null) {
@@ -51,7 +51,7 @@ public class MainActivity : Activity {
 	/// Repeated calls while opened or initializing return true without changing state.
 	/// </summary>
 	public override bool init() {
-		if (_state == State.OPENED || _state == State.INITIALIZING) {
+		if (_state == State.OPENED || _state == State.OPENING) {
 			return true;
 		}
 		setState = State.OPENED;
@@ -67,6 +67,7 @@ public class MainActivity : Activity {
 	}
     
 	void Awake () {
+		_instance = this;
 		items_keys.Add (item.Health_potion);
 		items_keys.Add (item.Mana_potion);
 		items_keys.Add (item.Super_Health_potion);

@@ -80,7 +80,8 @@ public class PlayerData {
 								Skeleton_knight,
 								Skeleton_archer,
 								Skeleton_mage,
-								Death_knight };
+								Death_knight,
+								Zombie };
 
 	/// <summary>
 	/// True for Barbarian, Elven, Skeleton_archer, Wizard and Skeleton_mage. False for the other

@@ -113,6 +113,15 @@ public class ShopGUI : Gui
 		Soomla.Store.StoreEvents.OnMarketPurchaseCancelled -= onMarketPurchaseCancelled;
 	}
 
+	/// <summary>
+	/// Called by the coin pack buttons with the pack index 0 to 3; starts the market purchase of
+	/// coins_pack1 to coins_pack4.
+	/// </summary>
+	public void buyInapp(int id_inapp)
+	{
+		Soomla.Store.StoreInventory.BuyItem ("coins_pack" + (id_inapp + 1));
+	}
+
 	void buyCoinTreasure(int id_inapp)
 	{
 		MainActivity.getInstance ().addNumObject ("Coin", inapp_coins[id_inapp], true);
