@@ -28,11 +28,13 @@ public class IceBallController : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider col){
 		
-		// Only the other side's tags count. Only PlayerController gets frozen, but the ball is
+		// Only the other side's tags count: players and guardians get frozen, and the ball is
 		// spent on any matching tag.
 		if((col.gameObject.tag=="Player" && !b_player) || (col.gameObject.tag=="Oponents" && b_player)){
 			if(col.gameObject.GetComponent<PlayerController>()){
 				col.gameObject.GetComponent<PlayerController>().Frozen(damage);
+			}else if(col.gameObject.GetComponent<ExtraController>()){
+				col.gameObject.GetComponent<ExtraController>().Frozen(damage);
 			}
 			SoundManagerActivity.getInstance().PlaySound(SoundManagerActivity.Iceimpact,0,false,0.3f);
 			destroyBall();

@@ -97,7 +97,7 @@ public class NavigationGUI : Gui
 	public void UpdateCoin(){
 		// The thousands are split off and the remainder is zero-padded, so 12345 shows "12,345"
 		// and 5007 shows "5,007".
-		if (MainActivity.getInstance ().getNumObject ("Coin") > 1000) {
+		if (MainActivity.getInstance ().getNumObject ("Coin") >= 1000) {
 			int num = MainActivity.getInstance ().getNumObject ("Coin") / 1000;
 			int num2 = MainActivity.getInstance ().getNumObject ("Coin") % 1000;
 			if(num2 > 99)
