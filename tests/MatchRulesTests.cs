@@ -352,10 +352,11 @@ public class MatchRulesTests : MatchTest
 	}
 
 	[Fact]
-	public void Guardians_AGhostFollowsItsOwnCarrierAPlantStaysByTheBallNeitherFalls()
+	public void Guardians_AGhostFollowsItsOwnCarrierAPlantStaysByTheBallNeitherFallsIceFreezes()
 	{
 		UnityEngine.Random.InitState(1);
 		PlayerPrefs.SetInt("scenario_state_3", 1);
+		PlayerPrefs.SetInt("PlayerAlign_0", 1);  // a wizard, whose ice ball freezes the plant
 		StartMenu();
 		MainActivity.getInstance().setGuardian(11);
 		MainActivity.getInstance().setScenario(2);  // the forest: the opponents' guardian is the plant
@@ -374,6 +375,12 @@ public class MatchRulesTests : MatchTest
 		Run("touch /Field/Wall_left /ExtraManager/Ghost_1", "touch /Field/Wall_left /ExtraManager/Plant_2");
 		Assert.Equal(ExtraController.State.MOVE_AUTOMATIC, ghost.extra_state);
 		Assert.Equal(ExtraController.State.MOVE_AUTOMATIC, plant.extra_state);
+
+		float bar = plant.stamina_bar.rectTransform.sizeDelta.x;
+		Run("press Shoot", "wait 0.4");
+		Run("touch " + Active("IceBall(Clone)") + " /ExtraManager/Plant_2");
+		Assert.NotNull(Active("IceBlock(Clone)"));
+		Assert.Equal(bar - 1.2f * (12 - 5) / 200, plant.stamina_bar.rectTransform.sizeDelta.x, 4);
 
 		Run("wait 1");
 		TakeWithRoll("/Players/Player_1/ball_position", 0);
