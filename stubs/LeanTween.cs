@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum LeanTweenType { notUsed, once, clamp, pingPong, linear, easeInSine, easeOutBack, easeInBack, easeSpring, easeOutElastic }
+public enum LeanTweenType { once, clamp, pingPong, easeInSine, easeOutBack, easeInBack, easeSpring, easeOutElastic }
 
 public class LTDescr
 {
@@ -15,7 +15,6 @@ public class LTDescr
 	internal bool started, backwards;
 	internal Action onStart;	// captures the start value when the delay is over
 	internal Action<float> apply;	// sets the target for a progress of 0..1
-	internal Action onComplete;
 
 	public LTDescr setEase(LeanTweenType ease) { return this; }
 	public LTDescr setDelay(float delay) { this.delay = delay; return this; }
@@ -32,7 +31,6 @@ public class LTDescr
 		return this;
 	}
 	public LTDescr setRepeat(int count) { return setLoopCount(count); }
-	public LTDescr setOnComplete(Action action) { onComplete = action; return this; }
 
 	// Advances by dt; returns false when the tween is over.
 	internal bool Step(float dt)
@@ -52,7 +50,6 @@ public class LTDescr
 		apply(backwards ? 1f - t : t);
 		if (passed < time) return true;
 		if (loops == 0 || (loops > 0 && --loops == 0)) {
-			if (onComplete != null) onComplete();
 			return false;
 		}
 		passed = time > 0f ? passed - time : 0f;

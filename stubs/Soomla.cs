@@ -27,8 +27,8 @@ namespace Soomla.Store
 
 	public abstract class VirtualItem
 	{
-		public string Name, Description, ItemId;
-		protected VirtualItem(string name, string description, string itemId) { Name = name; Description = description; ItemId = itemId; }
+		public string ItemId;
+		protected VirtualItem(string name, string description, string itemId) { ItemId = itemId; }
 	}
 
 	public class VirtualCurrency : VirtualItem
@@ -38,8 +38,6 @@ namespace Soomla.Store
 
 	public class VirtualCategory
 	{
-		public string Name;
-		public List<string> GoodItemIds = new List<string>();
 	}
 
 	public abstract class PurchaseType { }

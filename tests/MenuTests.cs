@@ -185,7 +185,7 @@ public class MenuTests : MenuTest
 		Run("click " + Menu + "FieldButtons/Field0");
 		string sel = "/Canvas/FieldSelectorGUI/";
 		Assert.True(Visible("FieldSelectorGUI"));
-		Assert.Equal("Elven Forest", Text(sel + "Field1/Title"));
+		Assert.Equal("The Woods", Text(sel + "Field1/Title"));
 		Assert.False(Active(sel + "Field1/Crowns"));
 		Assert.True(Active(sel + "Field2/Crowns"));
 		Assert.Equal("+70", Text(sel + "Field2/Crowns/Count"));
@@ -197,7 +197,7 @@ public class MenuTests : MenuTest
 		Assert.False(Visible("FieldSelectorGUI"));
 		Assert.True(Active(Menu + "FieldButtons/Field1"));
 		Assert.False(Active(Menu + "FieldButtons/Field0"));
-		Assert.Equal("Elven Forest", Text(Menu + "FieldButtons/Field1/Text"));
+		Assert.Equal("The Woods", Text(Menu + "FieldButtons/Field1/Text"));
 	}
 
 	[Fact]

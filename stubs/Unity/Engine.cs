@@ -32,7 +32,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal List<Coroutine> routines = new List<Coroutine>();
-		public bool useGUILayout { get; set; }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -44,18 +43,6 @@ namespace UnityEngine
 			}
 			return Engine.StartRoutine(this, routine, null);
 		}
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			IEnumerator it = Messages.Call(this, methodName, value, false) as IEnumerator;
-			if (it == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			Coroutine c = StartCoroutine(it);
-			if (c != null) c.methodName = methodName;
-			return c;
-		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in routines) if (c.it == routine) c.done = true; }
-		public void StopCoroutine(string methodName) { foreach (Coroutine c in routines) if (c.methodName == methodName) c.done = true; }
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in routines) c.done = true;
@@ -63,54 +50,20 @@ namespace UnityEngine
 		}
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvokes(this, null); }
-		public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		double until;
-		public WaitForSecondsRealtime(float time) { until = Time.unscaled + time; }
-		public override bool keepWaiting { get { return Time.unscaled + 1e-6 < until; } }
-	}
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
-	}
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		Func<bool> pred;
-		public WaitUntil(Func<bool> predicate) { pred = predicate; }
-		public override bool keepWaiting { get { return !pred(); } }
-	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		Func<bool> pred;
-		public WaitWhile(Func<bool> predicate) { pred = predicate; }
-		public override bool keepWaiting { get { return pred(); } }
 	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator it;
-		internal string methodName;
 		internal bool done;
 		internal object wait;		// what the last yield returned
 		internal double until;		// for WaitForSeconds
@@ -127,7 +80,6 @@ namespace UnityEngine
 		public bool isDone { get { return done; } }
 		public float progress { get { return prog; } }
 		public bool allowSceneActivation { get; set; }
-		public int priority { get; set; }
 		public AsyncOperation() { allowSceneActivation = true; }
 	}
 
@@ -162,7 +114,7 @@ namespace UnityEngine
 			if (it != null && !b.destroyed && b.go.activeInHierarchy) Engine.StartRoutine(mb, it, null);
 		}
 
-		/// <summary>SendMessage / StartCoroutine(string) / Invoke: with or without the one argument.</summary>
+		/// <summary>Invoke: with or without the one argument.</summary>
 		internal static object Call(MonoBehaviour b, string name, object value, bool quiet)
 		{
 			MethodInfo m = null;
@@ -382,13 +334,6 @@ namespace UnityEngine
 			list.Add(go);
 			foreach (Transform k in go.tr.kids) AddSubtree(k.go, list);
 		}
-		internal static List<GameObject> HierarchyOrder(bool includeAssets)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject o in objects)
-				if (!o.destroyed && o.tr.par == null && (includeAssets || o.inScene)) AddSubtree(o, list);
-			return list;
-		}
 		internal static List<Behaviour> SubtreeBehaviours(GameObject go)
 		{
 			List<Behaviour> list = new List<Behaviour>();
@@ -421,7 +366,6 @@ namespace UnityEngine
 				foreach (Behaviour b in list) Disable(b);
 				foreach (Behaviour b in list)
 				{
-					if (b.awoken && !b.destroyed && b.go.inScene) Messages.Send(b, "OnDestroy");
 					if (b is MonoBehaviour) ((MonoBehaviour)b).StopAllCoroutines();
 				}
 				if (go.tr.par != null) go.tr.par.kids.Remove(go.tr);
@@ -440,7 +384,6 @@ namespace UnityEngine
 				if (b != null)
 				{
 					Disable(b);
-					if (b.awoken && b.go.inScene) Messages.Send(b, "OnDestroy");
 					if (b is MonoBehaviour) ((MonoBehaviour)b).StopAllCoroutines();
 				}
 				comp.go.comps.Remove(comp);
@@ -474,7 +417,7 @@ namespace UnityEngine
 			c.wait = y;
 			if (y is WaitForEndOfFrame) { endOfFrame.Add(c); return; }
 			if (y is WaitForSeconds) c.until = Time.t + ((WaitForSeconds)y).seconds;
-			else if (y is IEnumerator && !(y is CustomYieldInstruction)) c.wait = StartRoutine(c.owner, (IEnumerator)y, c);
+			else if (y is IEnumerator) c.wait = StartRoutine(c.owner, (IEnumerator)y, c);
 			waiting.Add(c);
 		}
 		static void Finish(Coroutine c)
@@ -490,7 +433,6 @@ namespace UnityEngine
 			if (w is WaitForSeconds) return Time.t + 1e-6 >= c.until;
 			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
 			if (w is Coroutine) return ((Coroutine)w).done;
-			if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
 			return true;
 		}
 
@@ -511,15 +453,6 @@ namespace UnityEngine
 		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
 		{
 			invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.t + time, repeat = repeat });
-		}
-		internal static void CancelInvokes(MonoBehaviour owner, string method)
-		{
-			foreach (InvokeEntry e in invokes)
-				if (e.owner == (object)owner && (method == null || e.method == method)) e.dead = true;
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Exists(e => !e.dead && e.owner == (object)owner && (method == null || e.method == method));
 		}
 		static void RunInvokes()
 		{
@@ -623,7 +556,6 @@ namespace UnityEngine
 			if (src.tr is RectTransform) dst.UseRectTransform();
 			dst.selfActive = src.selfActive;
 			dst.tag = src.tag;
-			dst.layer = src.layer;
 			map[src] = dst;
 			map[src.tr] = dst.tr;
 			pairs.Add(new KeyValuePair<Component, Component>(src.tr, dst.tr));

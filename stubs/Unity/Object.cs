@@ -36,49 +36,18 @@ namespace UnityEngine
 		internal Object ShallowCopy() { Object o = (Object)MemberwiseClone(); o.destroyed = false; return o; }
 
 		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, Vector3.zero, Quaternion.identity, true); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, null, true, position, rotation, true); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Instantiate(original, parent, true, position, rotation, true); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity, false); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity, instantiateInWorldSpace); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t)
 		{
 			if (Alive(obj)) Engine.QueueDestroy(obj, t);
 		}
-		public static void DestroyImmediate(Object obj) { if (Alive(obj)) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject;
 			if (go == null && target is Component) go = ((Component)target).gameObject;
 			if (go) go.transform.root.gameObject.keep = true;
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			T[] all = FindObjectsOfType<T>();
-			return all.Length > 0 ? all[0] : null;
-		}
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
-		}
-		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			List<Object> found = new List<Object>();
-			foreach (GameObject go in Engine.HierarchyOrder(false))
-			{
-				if (!go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) found.Add(go);
-				foreach (Component c in go.comps)
-					if (type.IsInstanceOfType(c)) found.Add(c);
-			}
-			return found.ToArray();
 		}
 	}
 
@@ -89,7 +58,6 @@ namespace UnityEngine
 		internal bool selfActive = true, inScene = true, keep;
 		string tagName = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -106,12 +74,9 @@ namespace UnityEngine
 		public Transform transform { get { return tr; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return tagName; } set { tagName = value ?? "Untagged"; } }
-		public int layer { get; set; }
-		public bool isStatic { get; set; }
 		public bool activeSelf { get { return selfActive; } }
 		internal bool ActiveInTree { get { return selfActive && (tr.par == null || tr.par.go.ActiveInTree); } }
 		public bool activeInHierarchy { get { return !destroyed && inScene && ActiveInTree; } }
-		public bool CompareTag(string t) { return tagName == t; }
 
 		public void SetActive(bool value)
 		{
@@ -144,10 +109,6 @@ namespace UnityEngine
 			if (type == typeof(RectTransform)) { UseRectTransform(); return tr; }
 			if (type == typeof(Transform)) return null;
 			if (type.IsAbstract) { Debug.LogError("Cannot add component of abstract type " + type.Name); return null; }
-			if (full)
-				foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-					foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-						if (req != null && GetComponent(req) == null) AddComponent(req);
 			Component c;
 			try { c = (Component)Activator.CreateInstance(type, true); }
 			catch (System.Reflection.TargetInvocationException e) { throw e.InnerException; }
@@ -167,60 +128,11 @@ namespace UnityEngine
 			foreach (Component c in comps) if (c is T) return (T)(object)c;
 			return default(T);
 		}
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in comps) if (type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in comps)
-				for (Type t = c.GetType(); t != null; t = t.BaseType)
-					if (t.Name == type || t.FullName == type) return c;
-			return null;
-		}
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
 			foreach (Component c in comps) if (c is T) list.Add((T)(object)c);
 			return list.ToArray();
-		}
-		public Component[] GetComponents(Type type) { return comps.FindAll(c => type.IsInstanceOfType(c)).ToArray(); }
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
-			return all.Length > 0 ? all[0] : default(T);
-		}
-		public Component GetComponentInChildren(Type type)
-		{
-			foreach (GameObject g in Engine.Subtree(this))
-				if (g.activeInHierarchy) { Component c = g.GetComponent(type); if (c != null) return c; }
-			return null;
-		}
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
-			List<T> list = new List<T>();
-			foreach (GameObject g in Engine.Subtree(this))
-				if (includeInactive || g.activeInHierarchy) list.AddRange(g.GetComponents<T>());
-			return list.ToArray();
-		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = tr; t != null; t = t.par)
-			{
-				T c = t.go.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
-		public void SendMessage(string methodName, object value)
-		{
-			foreach (Component c in comps.ToArray())
-				if (c is MonoBehaviour) Messages.Call((MonoBehaviour)c, methodName, value, true);
 		}
 
 		/// <summary>Unity's Find: active objects only; "/A/B" from a root, "A/B" ending anywhere, "A" anywhere.</summary>
@@ -287,20 +199,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Engine.HierarchyOrder(false))
-				if (go.activeInHierarchy && go.tagName == tag) list.Add(go);
-			return list.ToArray();
-		}
 	}
 
 	public class Component : Object
@@ -309,28 +207,17 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go == null ? null : go.tr; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		internal override string GetName() { return go == null ? base.GetName() : go.name; }
 		internal override void SetName(string value) { if (go == null) base.SetName(value); else go.name = value; }
-		public bool CompareTag(string t) { return go.CompareTag(t); }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName) { go.SendMessage(methodName, null); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 	}
 
-	public enum Space { World, Self }
+	public enum Space { Self }
 
 	/// <summary>Position, rotation and scale relative to the parent; world values follow the parent chain.</summary>
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[SerializeField] internal Vector3 lp;
 		[SerializeField] internal Quaternion lr = Quaternion.identity;
@@ -346,30 +233,7 @@ namespace UnityEngine
 			if (index < 0 || index >= kids.Count) throw new UnityException("Transform child out of bounds");
 			return kids[index];
 		}
-		public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
-		public Transform Find(string n)
-		{
-			Transform t = this;
-			foreach (string seg in n.Split('/'))
-			{
-				Transform next = null;
-				foreach (Transform k in t.kids) if (k.name == seg) { next = k; break; }
-				if (next == null) return null;
-				t = next;
-			}
-			return t;
-		}
-		public Transform FindChild(string n) { return Find(n); }
 		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.par) if (t == p) return true; return false; }
-		public int GetSiblingIndex() { return par == null ? 0 : par.kids.IndexOf(this); }
-		public void SetSiblingIndex(int index)
-		{
-			if (par == null) return;
-			par.kids.Remove(this);
-			par.kids.Insert(Math.Max(0, Math.Min(index, par.kids.Count)), this);
-		}
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -419,8 +283,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
-		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -428,10 +290,7 @@ namespace UnityEngine
 			Vector3 v = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
 			return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-		public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
@@ -446,40 +305,18 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self) lr = lr * q;
-			else rotation = q * rotation;
-		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-		public void Translate(Vector3 t) { Translate(t, Space.Self); }
-		public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(t) : t; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
 	}
 
 	/// <summary>A Transform with the UI layout values, stored as given (no layout runs).</summary>
 	public class RectTransform : Transform
 	{
 		[SerializeField] Vector2 m_AnchoredPosition, m_SizeDelta = new Vector2(100, 100);
-		[SerializeField] Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f), m_Pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; } }
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-		public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
-		public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
-		public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
 	}
 
 	public class UnityException : Exception
 	{
-		public UnityException() { }
 		public UnityException(string message) : base(message) { }
 	}
 }

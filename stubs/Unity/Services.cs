@@ -10,71 +10,51 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static double t, unscaled;
+		internal static double t;
 		static float scale = 1f;
 
 		public static float time { get { return (float)t; } }
 		public static float deltaTime { get; private set; } = Engine.FrameTime;
 		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float unscaledTime { get { return (float)unscaled; } }
-		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-		public static float realtimeSinceStartup { get { return (float)unscaled; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; internal set; }
 		public static float timeScale { get { return scale; } set { scale = Math.Max(0f, value); } }
 
 		internal static void Advance(float frame)
 		{
 			t += frame * (double)scale;
-			unscaled += frame;
 			deltaTime = frame * scale;
 		}
 		internal static void Reset()
 		{
-			t = 0; unscaled = 0; scale = 1f; frameCount = 0;
+			t = 0; scale = 1f; frameCount = 0;
 			deltaTime = Engine.FrameTime;
 		}
 	}
 
 	public enum KeyCode
 	{
-		None, Backspace, Tab, Return, Escape, Space, Delete, Insert, Home, End, PageUp, PageDown,
-		UpArrow, DownArrow, LeftArrow, RightArrow,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		LeftShift, RightShift, LeftControl, RightControl, LeftAlt, RightAlt, Menu,
-		Mouse0, Mouse1, Mouse2
+		Escape
 	}
 
 	/// <summary>Input as the host sets it: a press or release counts during the next frame only.</summary>
 	public static class Input
 	{
 		static Vector3 mouse;
-		static int downFrame = -1, upFrame = -1;
-		static bool held;
+		static int upFrame = -1;
 		static Dictionary<KeyCode, int> keys = new Dictionary<KeyCode, int>();
 
 		public static Vector3 mousePosition { get { return mouse; } }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && downFrame == Time.frameCount; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && upFrame == Time.frameCount; }
-		public static bool GetMouseButton(int button) { return button == 0 && (held || downFrame == Time.frameCount); }
 		public static bool GetKeyDown(KeyCode key) { int f; return keys.TryGetValue(key, out f) && f == Time.frameCount; }
-		public static bool GetKey(KeyCode key) { return GetKeyDown(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static float GetAxis(string axisName) { return 0f; }
-		public static float GetAxisRaw(string axisName) { return 0f; }
-		public static int touchCount { get { return 0; } }
 
 		// host-facing
 		public static void SetMousePosition(Vector3 position) { mouse = position; }
-		public static void PressMouse() { held = true; downFrame = Time.frameCount + 1; }
-		public static void ReleaseMouse() { held = false; upFrame = Time.frameCount + 1; }
+		public static void ReleaseMouse() { upFrame = Time.frameCount + 1; }
 		public static void PressKey(KeyCode key) { keys[key] = Time.frameCount + 1; }
 
 		internal static void Clear()
 		{
-			mouse = Vector3.zero; downFrame = -1; upFrame = -1; held = false;
+			mouse = Vector3.zero; upFrame = -1;
 			keys.Clear();
 		}
 	}
@@ -83,7 +63,6 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
-		public static float dpi { get { return 96f; } }
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 	}
 
@@ -93,50 +72,30 @@ namespace UnityEngine
 		public const int SystemSetting = -2;
 	}
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
-	public enum RuntimePlatform { WindowsEditor, OSXEditor, LinuxEditor, WindowsPlayer, OSXPlayer, LinuxPlayer, Android, IPhonePlayer, WebGLPlayer }
+	public enum LogType { Error, Warning, Log, Exception }
 
 	public static class Application
 	{
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		public static event LogCallback logMessageReceived;
-		static LogCallback legacyHandler;
 
-		public static void RegisterLogCallback(LogCallback handler) { legacyHandler = handler; }
 		internal static void RaiseLog(string condition, string stackTrace, LogType type)
 		{
 			LogCallback h = logMessageReceived;
 			if (h != null) h(condition, stackTrace, type);
-			if (legacyHandler != null) legacyHandler(condition, stackTrace, type);
 		}
-
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return false; } }
-		public static string version { get { return "1.0"; } }
-		public static string persistentDataPath { get { return Directory.GetCurrentDirectory(); } }
-		public static string loadedLevelName { get { return Engine.CurrentScene; } }
 
 		/// <summary>Sends OnApplicationQuit to every behaviour, then the host stops (Engine.Quit).</summary>
 		public static void Quit() { Engine.DoQuit(); }
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Engine.LoadAsync(name); }
-		public static void LoadLevel(string name) { Engine.LoadAsync(name); }
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Write("Log: ", message, LogType.Log); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning: ", message, LogType.Warning); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogError(object message) { Write("Error: ", message, LogType.Error); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception e)
 		{
 			string msg = e.GetType().Name + ": " + e.Message;
@@ -144,11 +103,6 @@ namespace UnityEngine
 			Console.Error.WriteLine(e.ToString());
 			Application.RaiseLog(msg, e.StackTrace ?? "", LogType.Exception);
 		}
-		public static void LogException(Exception e, Object context) { LogException(e); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 
 		static void Write(string prefix, object message, LogType type)
 		{
@@ -246,8 +200,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue) { object v = GetAny(key); return v is float ? (float)v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v = GetAny(key); return v is string ? (string)v : defaultValue; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
@@ -257,12 +209,6 @@ namespace UnityEngine
 		internal static Dictionary<string, Object> registered = new Dictionary<string, Object>();
 
 		public static Object Load(string path) { Object o; return registered.TryGetValue(path, out o) && o ? o : null; }
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-		public static Object Load(string path, Type systemTypeInstance)
-		{
-			Object o = Load(path);
-			return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
-		}
 
 		// host-facing
 		public static void Register(string path, Object asset)
@@ -280,23 +226,4 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
-	[AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
-	{
-		public Type m_Type0, m_Type1, m_Type2;
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
-	}
 }
