@@ -65,22 +65,6 @@ public static class Build
 		return all;
 	}
 
-	public static Image[] Images(string prefix, Transform parent, int count)
-	{
-		Image[] all = new Image[count];
-		for (int i = 0; i < count; i++)
-			all[i] = Image(prefix + i, parent);
-		return all;
-	}
-
-	public static GameObject[] Objs(string prefix, Transform parent, int count, params Type[] types)
-	{
-		GameObject[] all = new GameObject[count];
-		for (int i = 0; i < count; i++)
-			all[i] = Obj(prefix + i, parent, types);
-		return all;
-	}
-
 	/// <summary>Blank placeholder art: a sprite that only has a name.</summary>
 	public static Sprite Sprite(string name)
 	{

@@ -17,7 +17,6 @@
 // "/Root/Child/..." (active or not); a name may end in [n] for the n-th (from 0) of same-named
 // siblings, e.g. /Canvas/TeamGUI/Grid/Slot(Clone)[2].
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -149,9 +148,7 @@ public static class Host
 			converted[i] = i < values.Count ? Convert(values[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
 
 		object result = method.Invoke(method.IsStatic ? null : component, converted);
-		if (result is IEnumerator routine && component is MonoBehaviour behaviour)
-			behaviour.StartCoroutine(routine);
-		else if (method.ReturnType != typeof(void))
+		if (method.ReturnType != typeof(void))
 			output.WriteLine("= " + (result == null ? "null" : Format(result)));
 	}
 
