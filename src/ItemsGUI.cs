@@ -102,9 +102,9 @@ public class ItemsGUI : Gui
 
 		if (Vector3.Distance (pos, position1.transform.position) < 50) {
 			
-			match_objects_icons[0].sprite = MainActivity.getInstance().icons.icon_sprites [id_icon];
 			// Any slot that already holds this item is cleared before the new slot is recorded.
 			checkUsedIcon (id_icon);
+			match_objects_icons[0].sprite = MainActivity.getInstance().icons.icon_sprites [id_icon];
 
 			SoundManagerActivity.getInstance().PlaySound(SoundManagerActivity.BubbleButton,0,false,0.4f);
 			MainActivity.getInstance().setMatchItem (id_icon,0);
@@ -112,16 +112,16 @@ public class ItemsGUI : Gui
 
 		if (Vector3.Distance (pos, position2.transform.position) < 50) {
 			
-			match_objects_icons[1].sprite = MainActivity.getInstance().icons.icon_sprites [id_icon];
 			checkUsedIcon (id_icon);
+			match_objects_icons[1].sprite = MainActivity.getInstance().icons.icon_sprites [id_icon];
 			SoundManagerActivity.getInstance().PlaySound(SoundManagerActivity.BubbleButton,0,false,0.4f);
 			MainActivity.getInstance().setMatchItem (id_icon,1);
 
 		}
 		if (Vector3.Distance (pos, position3.transform.position) < 50) {
 			
-			match_objects_icons[2].sprite = MainActivity.getInstance().icons.icon_sprites [id_icon];
 			checkUsedIcon (id_icon);
+			match_objects_icons[2].sprite = MainActivity.getInstance().icons.icon_sprites [id_icon];
 			SoundManagerActivity.getInstance().PlaySound(SoundManagerActivity.BubbleButton,0,false,0.4f);
 			MainActivity.getInstance().setMatchItem (id_icon,2);
 

@@ -1066,6 +1066,10 @@ public class MatchController : MonoBehaviour {
 
 	public void TutorialNotify(){	
 
+		// A notify still pending when the match has ended (e.g. after a skip) must not end it again.
+		if (match_state == MATCH_STATE.END)
+			return;
+
 		// Outside the tutorial, a notify only releases the pre-match dialog wait in TimeMatch.
 		// While tuto_step is below 3, no step branch runs.
 		if(!b_tuto)

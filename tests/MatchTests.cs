@@ -266,13 +266,16 @@ public class MatchTests : MatchTest
 		Assert.Equal(6, mc.tuto_step);
 		Assert.Equal(150, mc.match_coins);
 
+		// The skip while a line with notify is still on screen: its late notify must not pay twice.
+		Text dialog = Get<Text>("/Canvas/TutoGUI/Box_dialog/Dialog_text");
+		Until(() => mc.tuto_step == 7 && dialog.text == Language.Get("tuto6"), 20);
 		Run("click /Canvas/End_tuto_btn");
 		Assert.Equal(1, Pref("tuto_finished"));
 		Assert.Equal(MatchController.MATCH_STATE.END, mc.match_state);
 		Assert.Equal("1-0", mc.Win_GUI.result.text);
-		Assert.Equal(3, Pref("Crown"));
-		Assert.Equal(200, Pref("Coin"));
-		Run("wait 3.5");
+		Run("wait 5");
 		Assert.Equal("Menu", Engine.CurrentScene);
+		Assert.Equal("3", Get<Text>("/Canvas/NavigationGUI/Crowns/Count").text);
+		Assert.Equal("200", Get<Text>("/Canvas/NavigationGUI/Coins/Count").text);
 	}
 }

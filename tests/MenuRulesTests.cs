@@ -298,6 +298,10 @@ public class MenuRulesTests : MenuTest
 		Run("pointer 290 460", "call " + item + " ItemSlot.OnDown", "wait 0.3", "pointer 990 240", "wait 0.1", "call " + item + " ItemSlot.OnUp", "up");
 		Assert.Equal(new[] { 99, 99, 0 }, new[] { Pref("Match_item0"), Pref("Match_item1"), Pref("Match_item2") });
 		Assert.Equal("empty_slot", Sprite("/Canvas/ItemsGUI/MatchItems/Position0/Icon"));
+		// Onto the slot that already holds it: the slot keeps the item and its icon.
+		Run("pointer 290 460", "call " + item + " ItemSlot.OnDown", "wait 0.3", "pointer 990 240", "wait 0.1", "call " + item + " ItemSlot.OnUp", "up");
+		Assert.Equal(0, Pref("Match_item2"));
+		Assert.Equal("Health_potion", Sprite("/Canvas/ItemsGUI/MatchItems/Position2/Icon"));
 		// Dropped away from the slots: nothing changes.
 		Run("pointer 290 460", "call " + item + " ItemSlot.OnDown", "wait 0.3", "pointer 800 300", "wait 0.1", "call " + item + " ItemSlot.OnUp", "up");
 		Assert.Equal(new[] { 99, 99, 0 }, new[] { Pref("Match_item0"), Pref("Match_item1"), Pref("Match_item2") });
