@@ -33,7 +33,7 @@ public static class MenuScene
 		main.resources = resources;
 
 		// As an overlay canvas: its centre is the screen's, so world positions are screen pixels (the
-		// pointer's coordinates). Children keep their localPosition; anchoredPosition is only a value.
+		// pointer's coordinates). A child's anchoredPosition is its localPosition (anchors at the centre).
 		RectTransform canvas = B.Ui("Canvas", null);
 		canvas.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
 		canvas.sizeDelta = new Vector2(Screen.width, Screen.height);
@@ -90,7 +90,6 @@ public static class MenuScene
 	{
 		RectTransform rt = (RectTransform)c.transform;
 		rt.anchoredPosition = new Vector2(x, y);
-		rt.localPosition = new Vector3(x, y, 0);
 	}
 
 	/// <summary>
@@ -177,7 +176,7 @@ public static class MenuScene
 		At(positions, 0, 100);
 		RectTransform[] pos = new RectTransform[4];
 		gui.align_icons = new Image[4];
-		// Placed as formation 1 (changeAlign moves only their anchoredPosition: there is no layout).
+		// Placed as formation 1; changeAlign moves them through their anchoredPosition.
 		Vector2[] formation1 = { new Vector2(-200, 0), new Vector2(0, 105), new Vector2(0, -105), new Vector2(170, 0) };
 		for (int i = 0; i < 4; i++) {
 			pos[i] = B.Ui("Position" + (i + 1), positions, typeof(Image), typeof(Animator));

@@ -164,8 +164,8 @@ public class MenuTests : MenuTest
 		Assert.Equal(500, Pref("Coin"));
 		Assert.Equal(2, Pref("players_state_1"));
 		Assert.True(Active(wizard + "/normal"));
-		// Drag the wizard from the grid onto position 2 (its world point: 640, 565).
-		Run("pointer 640 110", "call " + wizard + " PlayerSlotController.OnDown", "pointer 640 565", "wait 0.1",
+		// Drag the wizard from the grid onto position 2 where formation 2 puts it (world point: 440, 355).
+		Run("pointer 640 110", "call " + wizard + " PlayerSlotController.OnDown", "pointer 440 355", "wait 0.1",
 			"call " + wizard + " PlayerSlotController.OnUp", "up");
 		Assert.Equal(1, Pref("PlayerAlign_1"));
 		Assert.Equal("Wizard", Sprite("/Canvas/TeamGUI/Positions/Position2/Icon"));

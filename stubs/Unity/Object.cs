@@ -310,8 +310,9 @@ namespace UnityEngine
 	/// <summary>A Transform with the UI layout values, stored as given (no layout runs).</summary>
 	public class RectTransform : Transform
 	{
-		[SerializeField] Vector2 m_AnchoredPosition, m_SizeDelta = new Vector2(100, 100);
-		public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; } }
+		[SerializeField] Vector2 m_SizeDelta = new Vector2(100, 100);
+		// Anchors at the parent's centre: the anchored position is the x and y of localPosition.
+		public Vector2 anchoredPosition { get { return new Vector2(localPosition.x, localPosition.y); } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
 	}
 
