@@ -1,8 +1,8 @@
 // The host's part: the reader of the user's input. One command a line drives the running game the way a
 // player's touches, the device's keys and the scene's event triggers would:
 //   wait S                     game seconds pass (frames of 1/30 s)
-//   call PATH Type.method ARGS  a handler, as a button or an event trigger calls it (args: int, float,
-//                              bool, enum names, text; "quoted text" may hold spaces)
+//   call PATH Type.method [ARG] a public handler with at most one argument, as a button or an event
+//                              trigger calls it (int, float, bool, enum name, text; "quoted text" may hold spaces)
 //   click PATH                 a pointer press on an AnimatedButton or Button, then one frame
 //   press NAME / release NAME  a touch button of the match (CrossPlatformInput), then one frame
 //   axis NAME V                a stick axis
@@ -126,11 +126,11 @@ public static class Host
 
 	// ---- commands ----
 
-	/// <summary>call PATH Type.method [args]: the component of that type on the object, the method by name and argument count.</summary>
+	/// <summary>call PATH Type.method [arg]: the component of that type on the object, its public handler by name and argument count.</summary>
 	static void Call(List<string> args, TextWriter output)
 	{
 		if (args.Count < 2 || args[1].IndexOf('.') <= 0)
-			throw new HostError("usage: call PATH Type.method [args]");
+			throw new HostError("usage: call PATH Type.method [arg]");
 		GameObject go = Find(args[0]);
 		string typeName = args[1].Substring(0, args[1].LastIndexOf('.'));
 		string methodName = args[1].Substring(args[1].LastIndexOf('.') + 1);
@@ -300,32 +300,21 @@ public static class Host
 		return null;
 	}
 
-	/// <summary>A method of the type or its bases, any access, taking that many arguments (optional ones may be left out).</summary>
+	/// <summary>
+	/// A public handler of the type or its bases (instance or static) with at most one parameter, as a
+	/// button or event trigger reaches it, taking that many arguments (an optional one may be left out).
+	/// </summary>
 	static MethodInfo FindMethod(Type type, string name, int count)
 	{
 		List<MethodInfo> all = new List<MethodInfo>();
 		for (Type k = type; k != null && k != typeof(object); k = k.BaseType)
-			all.AddRange(k.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly)
-				.Where(m => m.Name == name && !m.IsGenericMethodDefinition));
-		if (all.Count == 0)
-			all.AddRange(type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
-				.Where(m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase)));
-		if (all.Count == 0)
-			throw new HostError(type.Name + " has no method " + name);
-		MethodInfo exact = all.FirstOrDefault(m => m.GetParameters().Length == count);
-		if (exact != null)
-			return exact;
-		MethodInfo optional = all.FirstOrDefault(m => {
-			ParameterInfo[] ps = m.GetParameters();
-			return ps.Length > count && ps.Skip(count).All(p => p.IsOptional);
-		});
-		if (optional != null)
-			return optional;
-		throw new HostError(type.Name + "." + name + " takes " + string.Join(" or ", all.Select(m => {
-			ParameterInfo[] ps = m.GetParameters();
-			int required = ps.Count(p => !p.IsOptional);
-			return required == ps.Length ? ps.Length + "" : required + " to " + ps.Length;
-		}).Distinct()) + " arguments, not " + count);
+			all.AddRange(k.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly)
+				.Where(m => m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1));
+		MethodInfo found = all.FirstOrDefault(m => m.GetParameters().Length == count)
+			?? all.FirstOrDefault(m => count == 0 && m.GetParameters()[0].IsOptional);
+		if (found == null)
+			throw new HostError("no public handler " + type.Name + "." + name + " with " + count + " argument(s) (a button or event trigger reaches public methods of at most one argument)");
+		return found;
 	}
 
 	// ---- values ----

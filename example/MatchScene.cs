@@ -226,7 +226,8 @@ public static class MatchScene
 
 	static PlayerController MakePlayer(string name, Transform team, bool b_player, PlayerController.type role, Vector3 spot, BallController ball)
 	{
-		GameObject go = B.Obj(name, team, typeof(CharacterController), typeof(PlayerController));
+		// Player_NetworkSetup as on a networked player prefab: nothing here is networked, so nothing calls it.
+		GameObject go = B.Obj(name, team, typeof(CharacterController), typeof(PlayerController), typeof(Player_NetworkSetup));
 		go.tag = b_player ? "Player" : "Oponents";
 		go.transform.position = spot;
 		go.transform.eulerAngles = new Vector3(0f, b_player ? 180f : 0f, 0f);  // facing the goal it attacks

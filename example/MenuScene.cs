@@ -140,7 +140,6 @@ public static class MenuScene
 
 		LabelButton("FacebookBtn", t, "Facebook", main.goToFacebook);
 		LabelButton("GallezoBtn", t, "More games", main.goToGallezo);
-		LabelButton("ResetBtn", t, "Reset", () => MainActivity.getInstance().ResetData());
 	}
 
 	/// <summary>The bar over the three pages (items, menu, team): arrows, coins, crowns and a shop button.</summary>

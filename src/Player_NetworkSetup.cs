@@ -3,7 +3,7 @@ using UnityEngine.Networking;
 
 public class Player_NetworkSetup : NetworkBehaviour {
 
-	void OnStartServer()
+	public override void OnStartServer()
 	{
 		// Movement components are turned off on the server side and turned on for clients.
 		GetComponent<CharacterController>().enabled = false;
@@ -11,7 +11,7 @@ public class Player_NetworkSetup : NetworkBehaviour {
 
 	}
 
-	void OnStartClient()
+	public override void OnStartClient()
 	{
 
 		GetComponent<CharacterController>().enabled = true;

@@ -272,7 +272,6 @@ public class FrameworkTests : GameTest
 		StartMenu();
 		StartMatch();
 		GameObject player = GameObject.Find("/Players/Player_2");
-		player.AddComponent<Player_NetworkSetup>();
 		Run("call /Players/Player_2 Player_NetworkSetup.OnStartServer");
 		Assert.False(player.GetComponent<CharacterController>().enabled);
 		Assert.False(player.GetComponent<PlayerController>().enabled);

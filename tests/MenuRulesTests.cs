@@ -217,7 +217,7 @@ public class MenuRulesTests : MenuTest
 		Returning(coins: 500, crowns: 40);
 		PlayerPrefs.SetInt("unlock_step", 4);
 		StartMenu();
-		Run("click " + Menu + "ResetBtn");
+		Run("call /Activities/MainActivity MainActivity.ResetData");
 		Assert.True(Engine.Quit);
 		Assert.Equal(new[] { 0, 0, 0, 0, 0 }, new[] { Pref("Coin"), Pref("Crown"), Pref("unlock_step"), Pref("tuto_finished"), Pref("players_state_0") });
 		Restart();

@@ -264,6 +264,11 @@ public class MenuTests : MenuTest
 		Run("click /Canvas/ShopGUI/Packs/Pack2");
 		Assert.False(Visible("ShopGUI"));
 		Assert.Equal(100, Pref("Coin"));
+		// The host reaches only what a button could: a private pack payout is refused.
+		System.IO.StringWriter refused = new System.IO.StringWriter();
+		Host.Execute("call /Canvas/ShopGUI ShopGUI.buyCoinTreasure 3", refused);
+		Assert.Contains("error: no public handler", refused.ToString());
+		Assert.Equal(100, Pref("Coin"));
 		Run("click " + Nav + "ShopBtn");
 		Soomla.Store.StoreInventory.CompletePurchaseForTest("coins_pack3");
 		Assert.Equal(3100, Pref("Coin"));

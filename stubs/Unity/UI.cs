@@ -130,9 +130,11 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.Networking
 {
-	/// <summary>A plain MonoBehaviour: a single local, unnetworked player.</summary>
+	/// <summary>A plain MonoBehaviour: a single local, unnetworked player. Nothing calls the start handlers on its own.</summary>
 	public class NetworkBehaviour : MonoBehaviour
 	{
+		public virtual void OnStartServer() { }
+		public virtual void OnStartClient() { }
 	}
 }
 
