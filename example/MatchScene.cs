@@ -138,7 +138,6 @@ public static class MatchScene
 		sticks.joystick = sticks.stick.GetComponent<Joystick>();
 		sticks.button_A = B.Image("Button_A", sticks.transform, B.Sprite("shoot")).rectTransform;
 		sticks.button_B = B.Image("Button_B", sticks.transform, B.Sprite("pass")).rectTransform;
-		sticks.showAll();
 
 		TutoGUI tuto = B.Panel<TutoGUI>("TutoGUI", canvas);
 		RectTransform box_dialog = B.Ui("Box_dialog", tuto.transform, typeof(CanvasGroup), typeof(Image));

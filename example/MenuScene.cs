@@ -9,7 +9,7 @@ using B = Build;
 
 public static class MenuScene
 {
-	/// <summary>The character icons: the 8 PlayerData.PLAYER_TYPE names, then the 4 guardians (ids 8-11).</summary>
+	/// <summary>The character icons: the 8 playable characters (PlayerData.PLAYER_TYPE; Zombie has no icon), then the 4 guardians (ids 8-11).</summary>
 	public static readonly string[] CharacterNames = {
 		"Knight", "Wizard", "Elven", "Barbarian", "Skeleton_knight", "Skeleton_archer", "Skeleton_mage",
 		"Death_knight", "Golem", "Plant", "Cactus", "Ghost" };
@@ -139,7 +139,7 @@ public static class MenuScene
 		gui.spin_wheel.GetComponent<Image>().sprite = B.Sprite("wheel_button");
 
 		LabelButton("FacebookBtn", t, "Facebook", main.goToFacebook);
-		LabelButton("GallezoBtn", t, "More games", main.goToGallezo);
+		LabelButton("MoreGamesBtn", t, "More games", main.goToGallezo);
 	}
 
 	/// <summary>The bar over the three pages (items, menu, team): arrows, coins, crowns and a shop button.</summary>

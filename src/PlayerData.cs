@@ -85,7 +85,7 @@ public class PlayerData {
 
 	/// <summary>
 	/// True for Barbarian, Elven, Skeleton_archer, Wizard and Skeleton_mage. False for the other
-	/// three.
+	/// four.
 	/// </summary>
 	public bool isStaticAttack() {
 		if (player_type == PLAYER_TYPE.Barbarian || 

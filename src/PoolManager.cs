@@ -15,18 +15,27 @@ public static class PoolManager
 	/// </summary>
 	public static GameObject Spawn(GameObject template, Vector3 position, Quaternion rotation, int preload, bool can_grow = true, int max_size = -1)
 	{
-		List<GameObject> pool;
-		if (!pools.TryGetValue(template, out pool)) {
-			pool = new List<GameObject>();
-			pools[template] = pool;
+		if (!pools.ContainsKey(template)) {
+			pools[template] = new List<GameObject>();
 			for (int i = 0; i < preload; i++) {
-				pool.Add(NewCopy(template));
+				pools[template].Add(NewCopy(template));
 			}
 		}
-		// Copies destroyed elsewhere (or with their scene) are dropped.
-		pool.RemoveAll(go => go == null);
+		List<GameObject> pool = pools[template];
 
-		GameObject spawned = pool.Find(go => !go.activeSelf);
+		// Copies destroyed elsewhere (or with their scene) are dropped.
+		for (int i = pool.Count - 1; i >= 0; i--) {
+			if (pool[i] == null) {
+				pool.RemoveAt(i);
+			}
+		}
+
+		GameObject spawned = null;
+		for (int i = 0; i < pool.Count && spawned == null; i++) {
+			if (!pool[i].activeSelf) {
+				spawned = pool[i];
+			}
+		}
 		if (spawned == null) {
 			if ((can_grow && (max_size < 0 || pool.Count < max_size)) || pool.Count == 0) {
 				spawned = NewCopy(template);

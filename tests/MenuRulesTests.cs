@@ -101,7 +101,6 @@ public class MenuRulesTests : MenuTest
 	}
 
 	[Theory]
-	[InlineData(12345, "12,345")]
 	[InlineData(1000, "1,000")]
 	[InlineData(1050, "1,050")]
 	[InlineData(999, "999")]

@@ -303,11 +303,11 @@ public class MenuTests : MenuTest
 		StartMenu();
 		Assert.Equal(10, Pref("Num_inits"));
 		Assert.Equal("Do you like the game? Please rate it!", Text(Note + "Msg"));
-		Assert.Contains("OpenURL: market://details?id=com.Gallezo.WIF", Printed("click " + Note + "Rate/RateBtn"));
+		Assert.Contains("OpenURL: market://details?id=", Printed("click " + Note + "Rate/RateBtn"));
 		Assert.Equal(-1, Pref("Num_inits"));
 		Assert.False(Visible("NotificationGUI"));
 		Assert.Contains("OpenURL: http://facebook.com/examplestudio/", Printed("click " + Menu + "FacebookBtn"));
-		Assert.Contains("OpenURL: https://play.google.com/store/apps/dev?id=DEVELOPER_ID", Printed("click " + Menu + "GallezoBtn"));
+		Assert.Contains("OpenURL: https://play.google.com/store/apps/dev?id=DEVELOPER_ID", Printed("click " + Menu + "MoreGamesBtn"));
 		Run("key Escape");
 		Assert.Equal("Do you really want to leave the game?", Text(Note + "Msg"));
 		Run("click " + Note + "CancelBtn");

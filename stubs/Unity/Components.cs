@@ -10,8 +10,8 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		[SerializeField] float m_Length;
+		AudioClip(string name, float length) { this.name = name; m_Length = length; }
 		/// <summary>Host-facing: a blank clip of the given length in seconds.</summary>
-		public AudioClip(string name, float length) { this.name = name; m_Length = length; }
 		public static AudioClip Create(string name, float length) { return new AudioClip(name, length); }
 		public float length { get { return m_Length; } }
 	}
@@ -96,13 +96,11 @@ namespace UnityEngine
 		List<string> queue = new List<string>();
 
 		/// <summary>Host-facing: adds a clip of the given length, looping or played once.</summary>
-		public void AddClip(string name, float length, bool loop) { AddClip(new AnimationClip(name, length, loop), name); }
-		public void AddClip(AnimationClip clip, string newName)
+		public void AddClip(string name, float length, bool loop)
 		{
-			RemoveClip(newName);
-			m_States.Add(new AnimationState { m_Name = newName, m_Clip = clip, m_WrapMode = clip.wrapMode });
+			AnimationClip clip = new AnimationClip(name, length, loop);
+			m_States.Add(new AnimationState { m_Name = name, m_Clip = clip, m_WrapMode = clip.wrapMode });
 		}
-		public void RemoveClip(string clipName) { m_States.RemoveAll(s => s.m_Name == clipName); }
 
 		public AnimationState this[string name] { get { return State(name); } }
 		AnimationState State(string name) { return m_States.Find(s => s.m_Name == name); }
@@ -175,11 +173,10 @@ namespace UnityEngine
 	/// <summary>Records triggers; no state machine runs.</summary>
 	public class Animator : Behaviour
 	{
-		/// <summary>The last trigger set (host-visible).</summary>
-		public string lastTrigger { get; private set; }
+		/// <summary>The triggers set, in order (host-visible).</summary>
 		public List<string> triggers = new List<string>();
 
-		public void SetTrigger(string name) { lastTrigger = name; triggers.Add(name); }
+		public void SetTrigger(string name) { triggers.Add(name); }
 	}
 
 	// ---- physics (no simulation) ----

@@ -41,7 +41,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			return Engine.StartRoutine(this, routine, null);
+			return Engine.StartRoutine(this, routine);
 		}
 		public void StopAllCoroutines()
 		{
@@ -49,7 +49,7 @@ namespace UnityEngine
 			routines.Clear();
 		}
 
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
+		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 	}
 
 	public class YieldInstruction { }
@@ -111,26 +111,15 @@ namespace UnityEngine
 			if (m == null) return;
 			object r = Run(m, b, argType == null ? null : new[] { arg });
 			IEnumerator it = r as IEnumerator;
-			if (it != null && !b.destroyed && b.go.activeInHierarchy) Engine.StartRoutine(mb, it, null);
+			if (it != null && !b.destroyed && b.go.activeInHierarchy) Engine.StartRoutine(mb, it);
 		}
 
-		/// <summary>Invoke: with or without the one argument.</summary>
-		internal static object Call(MonoBehaviour b, string name, object value, bool quiet)
+		/// <summary>Invoke: a method without arguments.</summary>
+		internal static void Call(MonoBehaviour b, string name)
 		{
-			MethodInfo m = null;
-			if (value != null) m = Find(b.GetType(), name, value.GetType());
-			object[] args = null;
-			if (m != null) args = new[] { value };
-			else
-			{
-				m = Find(b.GetType(), name, null);
-				if (m == null)
-				{
-					if (!quiet) Debug.LogError("Trying to call method " + b.GetType().Name + "." + name + ": it couldn't be found.");
-					return null;
-				}
-			}
-			return Run(m, b, args);
+			MethodInfo m = Find(b.GetType(), name, null);
+			if (m == null) Debug.LogError("Trying to call method " + b.GetType().Name + "." + name + ": it couldn't be found.");
+			else Run(m, b, null);
 		}
 
 		static object Run(MethodInfo m, object target, object[] args)
@@ -150,14 +139,14 @@ namespace UnityEngine
 		static List<Coroutine> waiting = new List<Coroutine>();
 		static List<Coroutine> endOfFrame = new List<Coroutine>();
 		static List<InvokeEntry> invokes = new List<InvokeEntry>();
-		static List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
+		static List<Object> destroyQueue = new List<Object>();
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static List<AsyncOperation> loads = new List<AsyncOperation>();
 		static int deferDepth, cloning;
 		static bool quit;
 		static string current = "";
 
-		class InvokeEntry { public MonoBehaviour owner; public string method; public double due; public float repeat; public bool dead; }
+		class InvokeEntry { public MonoBehaviour owner; public string method; public double due; public bool dead; }
 
 		internal static bool Immediate { get { return deferDepth == 0 && cloning == 0; } }
 		internal static void BeginClone() { cloning++; }
@@ -345,15 +334,15 @@ namespace UnityEngine
 
 		// ---- destruction ----
 
-		internal static void QueueDestroy(Object obj, float delay)
+		internal static void QueueDestroy(Object obj)
 		{
-			destroyQueue.Add(new KeyValuePair<Object, double>(obj, Time.t + Math.Max(0f, delay)));
+			destroyQueue.Add(obj);
 		}
 		static void RunDestroys()
 		{
-			List<KeyValuePair<Object, double>> due = destroyQueue.FindAll(e => e.Value <= Time.t + 1e-6);
-			destroyQueue.RemoveAll(e => e.Value <= Time.t + 1e-6);
-			foreach (var e in due) if (!e.Key.destroyed) DestroyNow(e.Key);
+			Object[] due = destroyQueue.ToArray();
+			destroyQueue.Clear();
+			foreach (Object o in due) if (!o.destroyed) DestroyNow(o);
 		}
 
 		internal static void DestroyNow(Object obj)
@@ -395,7 +384,7 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator it, Coroutine parent)
+		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator it)
 		{
 			Coroutine c = new Coroutine { owner = owner, it = it };
 			owner.routines.Add(c);
@@ -417,7 +406,6 @@ namespace UnityEngine
 			c.wait = y;
 			if (y is WaitForEndOfFrame) { endOfFrame.Add(c); return; }
 			if (y is WaitForSeconds) c.until = Time.t + ((WaitForSeconds)y).seconds;
-			else if (y is IEnumerator) c.wait = StartRoutine(c.owner, (IEnumerator)y, c);
 			waiting.Add(c);
 		}
 		static void Finish(Coroutine c)
@@ -432,7 +420,6 @@ namespace UnityEngine
 			object w = c.wait;
 			if (w is WaitForSeconds) return Time.t + 1e-6 >= c.until;
 			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
-			if (w is Coroutine) return ((Coroutine)w).done;
 			return true;
 		}
 
@@ -450,9 +437,9 @@ namespace UnityEngine
 
 		// ---- Invoke ----
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.t + time, repeat = repeat });
+			invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.t + time });
 		}
 		static void RunInvokes()
 		{
@@ -461,8 +448,8 @@ namespace UnityEngine
 				if (e.dead) continue;
 				if (e.owner.destroyed) { e.dead = true; continue; }
 				if (Time.t + 1e-6 < e.due) continue;
-				if (e.repeat > 0) e.due += e.repeat; else e.dead = true;
-				Messages.Call(e.owner, e.method, null, false);
+				e.dead = true;
+				Messages.Call(e.owner, e.method);
 			}
 			invokes.RemoveAll(e => e.dead);
 		}
@@ -510,7 +497,7 @@ namespace UnityEngine
 	{
 		static Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-		internal static Object Instantiate(Object original, Transform parent, bool setPose, Vector3 pos, Quaternion rot, bool worldStays)
+		internal static Object Instantiate(Object original)
 		{
 			if (ReferenceEquals(original, null) || original.destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject srcGo = original as GameObject;
@@ -533,17 +520,6 @@ namespace UnityEngine
 				Transform ct = clone.tr;
 				ct.position = srcGo.tr.position;
 				ct.rotation = srcGo.tr.rotation;
-				if (parent != null)
-				{
-					if (worldStays || setPose) ct.SetParent(parent, true);
-					else
-					{
-						Vector3 lp = srcGo.tr.lp; Quaternion lr = srcGo.tr.lr;
-						ct.SetParent(parent, false);
-						ct.lp = lp; ct.lr = lr;
-					}
-				}
-				if (setPose) { ct.position = pos; ct.rotation = rot; }
 			}
 			finally { Engine.EndClone(); }
 			if (clone.activeInHierarchy && Engine.Immediate) Engine.Wake(Engine.SubtreeBehaviours(clone), true);

@@ -35,13 +35,12 @@ namespace UnityEngine
 
 		internal Object ShallowCopy() { Object o = (Object)MemberwiseClone(); o.destroyed = false; return o; }
 
-		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, Vector3.zero, Quaternion.identity, true); }
+		public static Object Instantiate(Object original) { return Cloner.Instantiate(original); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
-			if (Alive(obj)) Engine.QueueDestroy(obj, t);
+			if (Alive(obj)) Engine.QueueDestroy(obj);
 		}
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -214,8 +213,6 @@ namespace UnityEngine
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 	}
 
-	public enum Space { Self }
-
 	/// <summary>Position, rotation and scale relative to the parent; world values follow the parent chain.</summary>
 	public class Transform : Component
 	{
@@ -297,14 +294,8 @@ namespace UnityEngine
 			Vector3 d = worldPosition - position;
 			if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
 		}
-		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self) lr = lr * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
+		public void Rotate(Vector3 eulers) { lr = lr * Quaternion.Euler(eulers); }
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 	}
 
 	/// <summary>A Transform with the UI layout values, stored as given (no layout runs).</summary>
