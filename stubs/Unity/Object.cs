@@ -298,11 +298,13 @@ namespace UnityEngine
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 	}
 
-	/// <summary>A Transform with the UI layout values, stored as given (no layout runs).</summary>
+	/// <summary>
+	/// A Transform with the UI layout values (no layout runs): anchors at the parent's centre, so the
+	/// anchored position is the x and y of localPosition; sizeDelta is stored as given.
+	/// </summary>
 	public class RectTransform : Transform
 	{
 		[SerializeField] Vector2 m_SizeDelta = new Vector2(100, 100);
-		// Anchors at the parent's centre: the anchored position is the x and y of localPosition.
 		public Vector2 anchoredPosition { get { return new Vector2(localPosition.x, localPosition.y); } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
 	}
