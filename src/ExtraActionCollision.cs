@@ -32,11 +32,11 @@ public class ExtraActionCollision : MonoBehaviour {
 						other.transform.forward=transform.parent.forward;
 						other.GetComponent<PlayerController>().changeStateTo(PlayerController.State.HIT,extra_controller.ATTACK_DAMAGE);
 					}
+				}
 
-					if(other.GetComponent<ExtraController>()){
-						other.transform.forward=transform.parent.forward;
-						other.GetComponent<ExtraController>().changeStateTo(ExtraController.State.HIT,extra_controller.ATTACK_DAMAGE);
-					}
+				if(other.GetComponent<ExtraController>()!=null && other.GetComponent<ExtraController>().b_player!=extra_controller.b_player){
+					other.transform.forward=transform.parent.forward;
+					other.GetComponent<ExtraController>().changeStateTo(ExtraController.State.HIT,extra_controller.ATTACK_DAMAGE);
 				}
 			}
 		}else if(other.GetComponent<PlayerController>()!=null && other.GetComponent<PlayerController>().b_player!=extra_controller.b_player){

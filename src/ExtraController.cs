@@ -148,6 +148,7 @@ public class ExtraController : MonoBehaviour {
 			}
 
 			b_frozen = false;
+			anim["Idle"].speed = 1f;
 			PoolManager.Despawn(ice_block);
 			ice_block = null;
 		}
@@ -307,7 +308,12 @@ public class ExtraController : MonoBehaviour {
 
 	IEnumerator WakeUpFromHit()
 	{
-		yield return new WaitForSeconds(1.5f);
+		// Ends early if the state leaves HIT, so the copies started on later frames end with it.
+		float ini_time = Time.time;
+		while (Time.time - ini_time < 1.5f && extra_state == State.HIT)
+		{
+			yield return new WaitForEndOfFrame();
+		}
 
 		shadow.SetActive(true);
 
@@ -437,7 +443,7 @@ public class ExtraController : MonoBehaviour {
 	{
 		// Bar width is 1.2 at full stamina; 100 of 200 gives 0.6.
 		stamina_bar.GetComponent<RectTransform>().sizeDelta = new Vector2(1.2f*getStaminaVal(),0.2f);
-		current_speed = SPEED_MIN + (SPEED_MAX - SPEED_MIN);
+		current_speed = SPEED_MIN + (SPEED_MAX - SPEED_MIN)*getStaminaVal();
 	}
 
 	float getStaminaVal()

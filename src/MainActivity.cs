@@ -599,9 +599,10 @@ public class MainActivity : Activity {
 				}
 			}
 
-			// Saved every second so progress toward the next life survives a kill. LiveGeneration
-			// reads it back at the next start.
+			// Saved every second, with the time, so progress toward the next life survives a kill
+			// and the next start counts only the time away. LiveGeneration reads it back then.
 			AppPlayerPrefs.recordValue ("life_cnt_seconds", cnt_seconds.ToString(), AppPlayerPrefs.PARAM_TYPE.INT);
+			saveTime ();
 		}
 	}
 

@@ -655,9 +655,10 @@ public class MatchController : MonoBehaviour {
     
 	//al cerrar la aplicacion , comprobacion para que se guarden los datos de la interfaz en la bbdd
 	private void OnApplicationQuit(){
-		// Applies rewards or penalties for the score at quit time, including a match still in
-		// progress.
-		EvaluateMatch ();
+		// Applies rewards or penalties for the score at quit time to a match still in progress;
+		// an ended match was already evaluated by EndMatch.
+		if (match_state != MATCH_STATE.END)
+			EvaluateMatch ();
 	}
 
 	//metodo que carga la escena de nuevo

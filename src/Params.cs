@@ -21,7 +21,7 @@ public static class Params
 		float aux2 = aux1 / 60.0f;
 		seconds = seconds % 60;
 		float aux3 = aux1 % 60;
-		if ((int)aux1 > 60){
+		if ((int)aux1 >= 60){
 			return ((int)aux2 + "h "+((int)aux3)  + "m");
 		}else if ((int)aux1 > 0) {
 			return ((int)aux1 + "m "+((int)seconds) + "s");

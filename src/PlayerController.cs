@@ -362,6 +362,7 @@ public class PlayerController : MonoBehaviour {
                 return;
 
             this.b_frozen = false;
+            this.anim["Idle"].speed = 1.0f;
             PoolManager.Despawn(this.ice_block);
             this.ice_block = null;
 
@@ -705,7 +706,7 @@ public class PlayerController : MonoBehaviour {
         {
 
             // Losing the ball hands the player back to MOVE_AUTOMATIC, but the dribble below still
-            // runs this frame.
+            // runs this frame, without a kick or a shot.
             if (this.ball.player_owner != this)
             {
                 changeStateTo(State.MOVE_AUTOMATIC);
@@ -721,7 +722,7 @@ public class PlayerController : MonoBehaviour {
             }
 
             // Every 1.5 s the carrier decides whether to release the ball.
-            if (Time.time - time_sequence > 1.5f)
+            if (Time.time - time_sequence > 1.5f && this.ball.player_owner == this)
             {
                 b_start_sequence = true;
                 // Check if kick or pass ball
@@ -780,8 +781,9 @@ public class PlayerController : MonoBehaviour {
 
             Vector3 target = target_goal - this.transform.position;
 
-            // Within 4 units of that target the carrier shoots ahead at a random force.
-            if (target.magnitude < 4)  // Auto fast shot 
+            // Within 4 units of that target the carrier, if it still holds the ball, shoots ahead
+            // at a random force.
+            if (target.magnitude < 4 && this.ball.player_owner == this)  // Auto fast shot 
             {
                 shoot_force = Random.Range(MIN_SHOOT_FORCE, MAX_SHOOT_FORCE);
                 this.ball_position.gameObject.SetActive(false);

@@ -30,6 +30,8 @@ public class ScenarioManager : MonoBehaviour {
         Dessert.SetActive(false);
         Cementery.SetActive(false);
         Tutorial.SetActive(false);
+        goal_player.SetActive(true);
+        field_lines.SetActive(true);
 
         if (id_scenario == 0) {
             Tutorial.SetActive(true);
@@ -40,8 +42,8 @@ public class ScenarioManager : MonoBehaviour {
             RenderSettings.fogStartDistance = 35;
             RenderSettings.fogEndDistance = 50;
             RenderSettings.ambientIntensity = 0.75f;
-            // Only the tutorial turns off the player goal and field lines, and no branch turns
-            // them back on, so loading another arena afterwards keeps them hidden.
+            // Only the tutorial turns off the player goal and field lines; the other arenas keep
+            // them on.
             goal_player.SetActive(false);
             field_lines.SetActive(false);
         }else if(id_scenario == 1){

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class SoundManagerActivity: Activity
@@ -70,6 +71,7 @@ public class SoundManagerActivity: Activity
     public AudioSource[] channels = new AudioSource[channelNumber];
     protected bool fading_channel1;
     protected bool fading_channel2;
+    protected List<Coroutine> music_fades = new List<Coroutine>();
 
     private bool ini_wait = true;
 
@@ -231,10 +233,12 @@ public class SoundManagerActivity: Activity
         //close fading coroutines
         if (fading_channel1 || fading_channel2)
         {
-            // StopAllCoroutines ends every coroutine on this component, not only the fades:
-            // pending delayed PlaySound calls and the startup warm-up timer stop too, so a music
-            // change during the first half second leaves effects ignored for good.
-            StopAllCoroutines();
+            // Only the music fades stop: pending delayed effects and music and the startup
+            // warm-up timer go on. The fades started below set the flags again.
+            foreach (Coroutine fade in music_fades)
+                StopCoroutine(fade);
+            music_fades.Clear();
+            fading_channel1 = fading_channel2 = false;
         }
 
 
@@ -250,12 +254,12 @@ public class SoundManagerActivity: Activity
             // Channel 1 is filled whenever it is idle, so channel 2 only takes a new clip while
             // channel 1 is still sounding; the other channel fades out from its current volume to
             // give the crossfade.
-            StartCoroutine(fadeInSound(channelMusic1, volume));
+            music_fades.Add(StartCoroutine(fadeInSound(channelMusic1, volume)));
 
             //in we are replacing the list, be need to fade out the old music
             if (channelMusic2.isPlaying)
             {
-                StartCoroutine(fadeOutSound(channelMusic2, channelMusic2.volume));
+                music_fades.Add(StartCoroutine(fadeOutSound(channelMusic2, channelMusic2.volume)));
             }
         }
         else
@@ -263,12 +267,12 @@ public class SoundManagerActivity: Activity
 
             channelMusic2.clip = audioClip;
             channelMusic2.loop = loop;
-            StartCoroutine(fadeInSound(channelMusic2, volume));
+            music_fades.Add(StartCoroutine(fadeInSound(channelMusic2, volume)));
 
             //in we are replacing the list, be need to fade out the old music
             if (channelMusic1.isPlaying)
             {
-                StartCoroutine(fadeOutSound(channelMusic1, channelMusic1.volume));
+                music_fades.Add(StartCoroutine(fadeOutSound(channelMusic1, channelMusic1.volume)));
             }
         }
 
@@ -332,7 +336,7 @@ public class SoundManagerActivity: Activity
         {
             if (fadeOut)
             {
-                StartCoroutine(fadeOutSound(channelMusic1, channelMusic1.volume));
+                music_fades.Add(StartCoroutine(fadeOutSound(channelMusic1, channelMusic1.volume)));
             }
             else
                 channelMusic1.Stop();
@@ -343,7 +347,7 @@ public class SoundManagerActivity: Activity
         {
             if (fadeOut)
             {
-                StartCoroutine(fadeOutSound(channelMusic2, channelMusic2.volume));
+                music_fades.Add(StartCoroutine(fadeOutSound(channelMusic2, channelMusic2.volume)));
             }
             else
                 channelMusic2.Stop();
@@ -395,7 +399,7 @@ public class SoundManagerActivity: Activity
         }
 
         if (channel != null)
-            StartCoroutine(fadeOutSound(channel));
+            StartCoroutine(fadeOutSound(channel, channel.volume));
     }
 
 

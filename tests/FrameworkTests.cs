@@ -72,12 +72,16 @@ public class FrameworkTests : GameTest
 		Run("wait 1");
 		Assert.Equal(0, Busy(sound));
 
-		// A rebuilt manager drops effects for its first 0.5 s.
+		// A rebuilt manager drops effects for its first 0.5 s, even when the music changes mid-fade.
 		UnityEngine.Object.Destroy(sound.gameObject);
 		Run("wait 0.1");
 		sound = SoundManagerActivity.getInstance();
+		sound.PlayMusic(SoundManagerActivity.music_Woods);
 		sound.PlaySound(SoundManagerActivity.kick1);
-		Run("wait 0.4");
+		Run("wait 0.1");
+		sound.PlayMusic(SoundManagerActivity.music_Desert);
+		Run("wait 0.3");
+		Assert.True(sound.IsPlayingMusic(SoundManagerActivity.music_Desert));
 		Assert.Equal(0, Busy(sound));
 		Run("wait 0.2");
 		sound.PlaySound(SoundManagerActivity.kick1);

@@ -51,6 +51,10 @@ public class MatchRulesTests : MatchTest
 		Assert.Equal(0, Pref("Coin"));
 		Assert.All(mc.players, p => Assert.Equal(S.DEFEAT, p.player_state));
 		Assert.Equal(S.VICTORY, mc.oponents[0].player_state);
+		// Quitting on the result screen does not count the ended match again.
+		Run("quit");
+		Assert.Equal(2, Pref("Life"));
+		Assert.Equal(4, Pref("Crown"));
 	}
 
 	[Fact]

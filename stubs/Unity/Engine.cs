@@ -43,6 +43,11 @@ namespace UnityEngine
 			}
 			return Engine.StartRoutine(this, routine);
 		}
+		public void StopCoroutine(Coroutine routine)
+		{
+			routine.done = true;
+			routines.Remove(routine);
+		}
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in routines) c.done = true;
