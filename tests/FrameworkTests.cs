@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 19 to 25: sound, activities, analytics, log viewer, network setup, helpers, small behaviours.</summary>
+/// <summary>The framework: sound, activities, analytics, log viewer, network setup, helpers, small behaviours.</summary>
 public class FrameworkTests : GameTest
 {
 	class Probe : ObservableActivity {}

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules, branches and error paths under the menu's jobs.</summary>
+/// <summary>The rules, branches and error paths under the menu's features.</summary>
 public class MenuRulesTests : MenuTest
 {
 	[Fact]

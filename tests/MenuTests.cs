@@ -59,11 +59,11 @@ public abstract class MenuTest : GameTest
 	}
 }
 
-/// <summary>Jobs 1 to 12: starts, lives, daily spin, pages, team, fields, inventory, shop, store, progression, notices, match start.</summary>
+/// <summary>The menu: starts, lives, daily spin, pages, team, fields, inventory, shop, store, progression, notices, match start.</summary>
 public class MenuTests : MenuTest
 {
 	[Fact]
-	public void Job01_FirstStartSeedsTheSaveAndGoesToTheTutorial()
+	public void Start_FirstStartSeedsTheSaveAndGoesToTheTutorial()
 	{
 		StartGame();
 		Assert.Equal(new[] { 2, 0, 1, 1 }, new[] { Pref("player0_stamina"), Pref("player0_control"), Pref("player0_attack"), Pref("player0_speed") });
@@ -89,7 +89,7 @@ public class MenuTests : MenuTest
 	}
 
 	[Fact]
-	public void Job02_LivesRegrowEvery600SecondsAndAnAdAddsOne()
+	public void Lives_LivesRegrowEvery600SecondsAndAnAdAddsOne()
 	{
 		Returning(life: 1);
 		PlayerPrefs.SetInt("life_cnt_seconds", 450);
@@ -108,7 +108,7 @@ public class MenuTests : MenuTest
 	}
 
 	[Fact]
-	public void Job03_ANewDayGrantsASpinAndTheWheelPaysItsSector()
+	public void Spin_ANewDayGrantsASpinAndTheWheelPaysItsSector()
 	{
 		StartMenu();
 		Assert.Equal("Daily reward: a free spin of the wheel!", Text(Note + "Msg"));
@@ -127,7 +127,7 @@ public class MenuTests : MenuTest
 	}
 
 	[Fact]
-	public void Job04_PagesTurnAndCountersShowCoinsAndCrowns()
+	public void Pages_PagesTurnAndCountersShowCoinsAndCrowns()
 	{
 		Returning(coins: 12345, crowns: 42);
 		PlayerPrefs.SetInt("unlock_step", 4);
@@ -146,7 +146,7 @@ public class MenuTests : MenuTest
 	}
 
 	[Fact]
-	public void Job05_TeamFormationBuyDragAndGuardian()
+	public void Team_TeamFormationBuyDragAndGuardian()
 	{
 		Returning(coins: 1500);
 		PlayerPrefs.SetInt("players_state_1", 1);
@@ -177,7 +177,7 @@ public class MenuTests : MenuTest
 	}
 
 	[Fact]
-	public void Job06_LockedFieldsShowCrownsAndAnUnlockedOneIsChosen()
+	public void Fields_LockedFieldsShowCrownsAndAnUnlockedOneIsChosen()
 	{
 		Returning();
 		PlayerPrefs.SetInt("scenario_state_2", 1);
@@ -201,7 +201,7 @@ public class MenuTests : MenuTest
 	}
 
 	[Fact]
-	public void Job07_InventoryCountsHelpTapDragAndFree()
+	public void Inventory_InventoryCountsHelpTapDragAndFree()
 	{
 		StartMenu();
 		Run("click " + Note + "AcceptBtn", "click " + Nav + "LeftBtn");
@@ -229,7 +229,7 @@ public class MenuTests : MenuTest
 	}
 
 	[Fact]
-	public void Job08_ShopSellsAffordableItemsForCoins()
+	public void Shop_ShopSellsAffordableItemsForCoins()
 	{
 		Returning(coins: 120);
 		PlayerPrefs.SetInt("item_state_2", 1);
@@ -255,7 +255,7 @@ public class MenuTests : MenuTest
 	}
 
 	[Fact]
-	public void Job09_CoinPacksThroughTheStore()
+	public void Store_CoinPacksThroughTheStore()
 	{
 		Returning(coins: 100);
 		StartMenu();
@@ -277,7 +277,7 @@ public class MenuTests : MenuTest
 	}
 
 	[Fact]
-	public void Job10_CrownsUnlockOneMilestonePerStart()
+	public void Progression_CrownsUnlockOneMilestonePerStart()
 	{
 		Returning(crowns: 35);
 		StartMenu();
@@ -296,7 +296,7 @@ public class MenuTests : MenuTest
 	}
 
 	[Fact]
-	public void Job11_RatePromptLinksQuitNotice()
+	public void Notices_RatePromptLinksQuitNotice()
 	{
 		Returning();
 		PlayerPrefs.SetInt("Num_inits", 9);
@@ -319,7 +319,7 @@ public class MenuTests : MenuTest
 	}
 
 	[Fact]
-	public void Job12_StartCountsTheMatchPicksOpponentsAndLoadsAfter5Seconds()
+	public void MatchStart_StartCountsTheMatchPicksOpponentsAndLoadsAfter5Seconds()
 	{
 		Returning();
 		PlayerPrefs.SetInt("played_match_1", 1);
