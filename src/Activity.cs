@@ -127,14 +127,14 @@ public abstract class Activity : MonoBehaviour
         {
             return false;
         }
-        Activity i = obj as Activity;
+        Activity other = obj as Activity;
         // The cast to object skips Unity's overloaded == so only a failed cast counts as null.
-        if ((object)i == null)
+        if ((object)other == null)
         {
             return false;
         }
         else
-            return _id.Equals(i.id);
+            return _id.Equals(other.id);
         
     }
 

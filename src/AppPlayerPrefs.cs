@@ -101,11 +101,10 @@ public static class AppPlayerPrefs
     /// </summary>
     public static Vector3 getVector3(string rString)
     {
-        string[] temp = rString.Substring(1, rString.Length - 2).Split(',');
-        float x = float.Parse(temp[0]);
-        float y = float.Parse(temp[1]);
-        float z = float.Parse(temp[2]);
-        Vector3 rValue = new Vector3(x, y, z);
-        return rValue;
+        string[] parts = rString.Substring(1, rString.Length - 2).Split(',');
+        float x = float.Parse(parts[0]);
+        float y = float.Parse(parts[1]);
+        float z = float.Parse(parts[2]);
+        return new Vector3(x, y, z);
     }
 }

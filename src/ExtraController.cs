@@ -242,19 +242,19 @@ public class ExtraController : MonoBehaviour {
 			// Target z stays between area1 and area2. Mathf.Clamp needs area1.z <= area2.z.
 			destination = new Vector3(destination.x,destination.y, Mathf.Clamp(destination.z, match_controller.area1.position.z, match_controller.area2.position.z));
 
-			Vector3 distance = destination - transform.position;
+			Vector3 direction = destination - transform.position;
 
-			distance = distance.normalized;
+			direction = direction.normalized;
 
 			// Y is dropped after normalizing, so a raised target gives a shorter step: (0, 0.6,
 			// 0.8) moves at 0.8 speed.
-			distance = new Vector3(distance.x, 0f, distance.z);
+			direction = new Vector3(direction.x, 0f, direction.z);
 
 
 			if (extra_type == type.GOLEM)
 			{ 
 				// GOLEM moves only sideways; its z is pinned to its goal line further down.
-				distance = new Vector3(Mathf.Clamp(distance.x, -2.5f, 2.5f),0f,0f);
+				direction = new Vector3(Mathf.Clamp(direction.x, -2.5f, 2.5f),0f,0f);
 			}
 
 			Quaternion last_direction = transform.rotation;
@@ -272,15 +272,15 @@ public class ExtraController : MonoBehaviour {
 
 
 
-				if (distance.magnitude > 0.1f)
+				if (direction.magnitude > 0.1f)
 					anim.CrossFade("Run");
-				else if (distance.magnitude > 0.05f)
+				else if (direction.magnitude > 0.05f)
 					anim.CrossFade("Walk");
 				else
 					anim.CrossFade("Idle");
 
 
-				character_controller.Move(distance*Time.deltaTime*current_speed);
+				character_controller.Move(direction*Time.deltaTime*current_speed);
 			}
 			else
 			{

@@ -29,9 +29,6 @@ public class MainMenuGUI : Gui
 
 	public NotificationGUI Notification_GUI;
 	
-	/// <summary>
-	/// Hidden here so the panel stays closed until Start calls show after the daily check.
-	/// </summary>
 	private int count_day = 0;
 	
 	public void show()
@@ -53,6 +50,7 @@ public class MainMenuGUI : Gui
 		base.hide();
 	}	
 	
+	// Hidden here so the panel stays closed until Start calls show after the daily check.
 	void Awake ()
 	{
 		base.hide();
@@ -200,12 +198,12 @@ public class MainMenuGUI : Gui
 			day 	= 19;
 		}
 		
-		DateTime itinializeDate = new DateTime(year, month, day);
+		DateTime lastDate = new DateTime(year, month, day);
 		
 		DateTime present = new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day);
 		// Compares calendar days in local time. Any number of missed days grants one spin only,
 		// and a clock set backwards gives days <= 0, so no reward.
-		int days = present.Subtract(itinializeDate).Days;
+		int days = present.Subtract(lastDate).Days;
 		
 		if (days > 0) {
 			Notification_GUI.ShowNotify("daily_reward", NotificationGUI.type.DAILY_REWARD);

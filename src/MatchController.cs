@@ -254,18 +254,18 @@ public class MatchController : MonoBehaviour {
 
 					} else {
 
-						// Same 100 unit cap. If no unlocked player is nearer, the controlled
-						// player does not change.
+						// Players 100 units or more from the ball are never chosen. If no unlocked player
+						// is nearer, the controlled player does not change.
 						float distance = 100;
 						int pos = -1;
 
 						for (int i = 0; i < players.Length; i++) {
 
 							if(!players [i].isPlayerLocked()){
-								float temp = Vector3.Distance (players[i].transform.position, ball.transform.position);
+								float ball_distance = Vector3.Distance (players[i].transform.position, ball.transform.position);
 
-							if (temp < distance) {		
-								distance = temp;
+							if (ball_distance < distance) {		
+								distance = ball_distance;
 								pos = i;
 							}
 
@@ -301,10 +301,10 @@ public class MatchController : MonoBehaviour {
 					// keeps OPONENT_TO_BALL each frame.
 					if(!oponents[i].isPlayerLocked() && oponents[i].player_state != PlayerController.State.ATTACK){
 
-						float temp = Vector3.Distance(oponents[i].transform.position , ball.transform.position);
+						float ball_distance = Vector3.Distance(oponents[i].transform.position , ball.transform.position);
 
-						if(temp < distance){		
-							distance = temp;
+						if(ball_distance < distance){		
+							distance = ball_distance;
 							pos = i;
 						}
 						

@@ -98,14 +98,14 @@ public class NavigationGUI : Gui
 		// The thousands are split off and the remainder is zero-padded, so 12345 shows "12,345"
 		// and 5007 shows "5,007".
 		if (MainActivity.getInstance ().getNumObject ("Coin") >= 1000) {
-			int num = MainActivity.getInstance ().getNumObject ("Coin") / 1000;
-			int num2 = MainActivity.getInstance ().getNumObject ("Coin") % 1000;
-			if(num2 > 99)
-				coins_number.text = num + "," + num2;	
-			else if(num2 > 9)
-				coins_number.text = num + ",0" + num2;	
+			int thousands = MainActivity.getInstance ().getNumObject ("Coin") / 1000;
+			int remainder = MainActivity.getInstance ().getNumObject ("Coin") % 1000;
+			if(remainder > 99)
+				coins_number.text = thousands + "," + remainder;	
+			else if(remainder > 9)
+				coins_number.text = thousands + ",0" + remainder;	
 			else
-				coins_number.text = num + ",00" + num2;	
+				coins_number.text = thousands + ",00" + remainder;	
 
 		} else {			
 			coins_number.text = MainActivity.getInstance ().getNumObject ("Coin") + "";

@@ -17,14 +17,14 @@ public static class Params
 	/// "1h 1m". Fractions are truncated.
 	/// </summary>
 	public static string getTime(float seconds) {
-		float aux1 = seconds / 60.0f;
-		float aux2 = aux1 / 60.0f;
+		float minutes = seconds / 60.0f;
+		float hours = minutes / 60.0f;
 		seconds = seconds % 60;
-		float aux3 = aux1 % 60;
-		if ((int)aux1 >= 60){
-			return ((int)aux2 + "h "+((int)aux3)  + "m");
-		}else if ((int)aux1 > 0) {
-			return ((int)aux1 + "m "+((int)seconds) + "s");
+		float minutes_in_hour = minutes % 60;
+		if ((int)minutes >= 60){
+			return ((int)hours + "h "+((int)minutes_in_hour)  + "m");
+		}else if ((int)minutes > 0) {
+			return ((int)minutes + "m "+((int)seconds) + "s");
 		} else {
 			return ((int)seconds) + "s";
 		}

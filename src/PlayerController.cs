@@ -1127,15 +1127,15 @@ public class PlayerController : MonoBehaviour {
     /////////////////////////////////////////////////////////////////////////////
     private void changeToDeath()
     {
-        string aux_str;
+        string tomb_number;
         if (b_player)
-            aux_str = "2";
+            tomb_number = "2";
         else
-            aux_str = "1";
+            tomb_number = "1";
 
         // Tomb2 for the human side and Tomb1 for the other. It grows from zero to its pooled scale
         // over 0.5 s.
-        this.tomb = PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Tomb" + aux_str),
+        this.tomb = PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Tomb" + tomb_number),
                             this.transform.position, Quaternion.Euler(-90, -90, 0),
                             2, true, -1);
         GameObject death_particles = PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Death_explosion"),

@@ -52,7 +52,7 @@ public class SpinWheelGUI : Gui
 	IEnumerator rotateWheel(){
 		float speed = Random.Range (200, 500);
 		string key = "";
-		int num = 0;
+		int amount = 0;
 		while (speed>10) {
 			speed -= Time.deltaTime * 100;
 			wheel.transform.Rotate(0,0,speed * Time.deltaTime);
@@ -65,57 +65,57 @@ public class SpinWheelGUI : Gui
 		if(angle <45){
 			key = "Coin";
 			dest = 360;
-			num = 1500;
+			amount = 1500;
 		}
 		else if(angle >= 45 && angle < 90)
 		{
 			key = "Super_Health_potion";
 			dest = 360-22.5f;
-			num = 2;
+			amount = 2;
 		} 
 		else if(angle >= 90 && angle < 135)
 		{
 			key = "Hourglass";
 			dest = 270+22.5f;
-			num = 1;
+			amount = 1;
 		}
 		else if(angle >= 135 && angle < 180)
 		{
 			key = "Coin";
 			dest = 180+22.5f;
-			num = 200;
+			amount = 200;
 		}
 		else if(angle >= 180 && angle < 225)
 		{
 			key = "Vigor_hymn";
 			dest = 180-22.5f;
-			num = 1;
+			amount = 1;
 		}
 		else if(angle >= 225 && angle < 270)
 		{
 			key = "Speed_potion";
 			dest = 90+22.5f;
-			num = 1;
+			amount = 1;
 		}
 		else if(angle >= 270 && angle < 315)
 		{
 			key = "Mana_potion";
 			dest = 90-22.5f;
-			num = 4;
+			amount = 4;
 		}
 		else if(angle >= 315 && angle < 360)
 		{
 			key = "Health_potion";
 			dest = 22.5f;
-			num = 4;
+			amount = 4;
 		}
 		// The prize is granted after a one-second pause, then the coin display is refreshed and
 		// the wheel hides a second later.
-		Debug.Log (key + " " + num);
+		Debug.Log (key + " " + amount);
 		SoundManagerActivity.getInstance ().StopSound (SoundManagerActivity.spin_wheel_ride, true);
 		yield return new WaitForSeconds(1);
 		SoundManagerActivity.getInstance ().PlaySound (SoundManagerActivity.spin_wheel_result, 0, false, 0.6f);
-		MainActivity.getInstance ().addNumObject(key,num,true);
+		MainActivity.getInstance ().addNumObject(key,amount,true);
 		Navigation_GUI.UpdateCoin ();
 		yield return new WaitForSeconds(1);
 		hide ();
