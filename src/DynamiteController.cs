@@ -29,7 +29,7 @@ public class DynamiteController : MonoBehaviour
 			if (col.gameObject.GetComponent<PlayerController> ())
             {
 				col.gameObject.GetComponent<PlayerController> ().changeStateTo (PlayerController.State.HIT, 50);
-				col.transform.Rotate(new Vector3(0.0f , (float)Random.Range(0,360), 0.0f));
+				col.transform.Rotate(new Vector3(0.0f , Random.Range(0,360), 0.0f));
 			}
 			destroyDynamite ();
 		}

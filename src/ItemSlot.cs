@@ -52,7 +52,7 @@ public class ItemSlot : MonoBehaviour
 		// Holding longer than 0.2 s and moving more than 2 pixels spawns one drag copy. Clearing
 		// b_pressed stops a second copy for the same press.
 		if (b_pressed && (Time.time-pressed_time)>0.2f && Vector3.Distance(Input.mousePosition,pressed_ini_pos)>2) {
-			GameObject go = (GameObject)Instantiate (this.gameObject);
+			GameObject go = Instantiate (this.gameObject);
 			go.transform.SetParent (this.transform.parent.parent.parent);
 			go.transform.localScale = new Vector3 (1.5f, 1.5f, 1.5f);
 			go.GetComponent<ItemSlot> ().b_drag = true;

@@ -55,7 +55,7 @@ public class Main : MonoBehaviour
 		AppPlayerPrefs.checkFirstInit();
 		MainActivity.getInstance().init();
 		// This keeps the screen from dimming or locking while the game runs.
-		Screen.sleepTimeout=(int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout=SleepTimeout.NeverSleep;
 	}
 
 	// Use this for initialization

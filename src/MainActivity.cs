@@ -39,7 +39,7 @@ public class MainActivity : Activity {
 	/// </summary>
 	public static MainActivity getInstance() {
 		if (_instance == null) {
-			_instance = new GameObject ("MainActivity").gameObject.AddComponent<MainActivity> ();
+			_instance = new GameObject ("MainActivity").AddComponent<MainActivity> ();
 			ActivityManager.getInstance ().register (_instance);
 			moveToActivitiesGroup (_instance);
 			ActivityManager.getInstance ().addActivityToExceptionList (_instance);

@@ -179,7 +179,7 @@ public class PlayerController : MonoBehaviour {
         this.player_control = MainActivity.getInstance().players_data[id_player_data].Control;
 
         // Ini damage attack
-        this.ATTACK_DAMAGE = this.ATTACK_DAMAGE + (int) (2*this.ATTACK_DAMAGE*((float)MainActivity.getInstance().players_data[id_player_data].Attack / 10.0f));
+        this.ATTACK_DAMAGE = this.ATTACK_DAMAGE + (int) (2*this.ATTACK_DAMAGE*(MainActivity.getInstance().players_data[id_player_data].Attack / 10.0f));
 
         // ATTACK_DAMAGE above is 25 plus 2 * 25 * Attack / 10, truncated, so Attack 4 gives 45.
         // Ranged types fire from a ball_position moved forward, pay double mana and deal half
@@ -193,17 +193,17 @@ public class PlayerController : MonoBehaviour {
         }
 
         // Ini nama cost attack
-        this.ATTACK_MANA -= (int)((this.ATTACK_MANA * 0.5f) * ((float)MainActivity.getInstance().players_data[id_player_data].Attack / 10.0f));
+        this.ATTACK_MANA -= (int)((this.ATTACK_MANA * 0.5f) * (MainActivity.getInstance().players_data[id_player_data].Attack / 10.0f));
         // The cost cut above removes up to half with Attack, and the mana cap rises. A melee type
         // with Attack 4 pays 20 - 4 = 16 from a cap of 140. A ranged type pays 40 - 8 = 32.
-        this.MANA_MAX += (int) (MANA_MAX * ((float)MainActivity.getInstance().players_data[id_player_data].Attack / 10.0f));
+        this.MANA_MAX += (int) (MANA_MAX * (MainActivity.getInstance().players_data[id_player_data].Attack / 10.0f));
         this.current_mana = MANA_MAX;
 
         // Ini defend
         this.DEFEND_DAMAGE = 5 + (int)(2.0f * MainActivity.getInstance().players_data[id_player_data].Stamina);
         // DEFEND_DAMAGE is subtracted from every incoming hit. With Stamina 3 the defence is 5 + 6
         // = 11 and STAMINA_MAX is 100 + 30 = 130.
-        this.STAMINA_MAX = this.STAMINA_MAX + (int) ((float)STAMINA_MAX * ((float)MainActivity.getInstance().players_data[id_player_data].Stamina / 10.0f));
+        this.STAMINA_MAX = this.STAMINA_MAX + (int) (STAMINA_MAX * (MainActivity.getInstance().players_data[id_player_data].Stamina / 10.0f));
 
         // Undoes the boost above. It must mirror it id for id, or the stored stat drifts by one on
         // every call.

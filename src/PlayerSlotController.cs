@@ -46,7 +46,7 @@ public class PlayerSlotController : MonoBehaviour
 	{
 		// Moving more than 2 pixels while pressed spawns one drag copy of the slot.
 		if (b_pressed && Vector3.Distance(Input.mousePosition, pressed_ini_pos) > 2) {
-			GameObject go = (GameObject)Instantiate (this.gameObject);
+			GameObject go = Instantiate (this.gameObject);
 			go.transform.SetParent (this.transform.parent.parent);
 			go.GetComponent<PlayerSlotController> ().b_drag = true;
 			b_pressed = false;

@@ -61,7 +61,7 @@ public static class PoolManager
 
 	static GameObject NewCopy(GameObject template)
 	{
-		GameObject copy = (GameObject)Object.Instantiate(template);
+		GameObject copy = Object.Instantiate(template);
 		copy.SetActive(false);
 		return copy;
 	}

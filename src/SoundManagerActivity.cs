@@ -85,7 +85,7 @@ public class SoundManagerActivity: Activity
         {
             // Created lazily on first access; Awake runs inside AddComponent, so the channels and
             // clips are ready before registration.
-            _instance = new GameObject("SoundManagerActivity").gameObject.AddComponent<SoundManagerActivity>();
+            _instance = new GameObject("SoundManagerActivity").AddComponent<SoundManagerActivity>();
             ActivityManager.getInstance().register(_instance);
             moveToActivitiesGroup(_instance);
             // Added to the exception list after registering and moving it into the activities

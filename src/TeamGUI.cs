@@ -61,7 +61,7 @@ public class TeamGUI : Gui
 		players_controllers.Add (player_slot.GetComponent<PlayerSlotController> ());
 
 		for (int i = 1; i < Params.NUM_MAX_PLAYERS; i++) {
-			GameObject go = (GameObject)Instantiate (player_slot);
+			GameObject go = Instantiate (player_slot);
 			go.transform.SetParent (grid_parent);
 			go.transform.localScale = new Vector3 (1, 1, 1);
 			PlayerSlotController psc = go.GetComponent<PlayerSlotController> ();

@@ -85,7 +85,7 @@ public class TutoGUI : Gui {
 				Character_dialog.SetActive(true);
 			}
 
-			LeanTween.value(gameObject, new System.Action<float>(setAlpha), 0f,1f, 0.3f);
+			LeanTween.value(gameObject, setAlpha, 0f,1f, 0.3f);
 
 
 			Dialog_text.text = string.Empty;
@@ -161,7 +161,7 @@ public class TutoGUI : Gui {
 
 		yield return new WaitForSeconds(2f);
 
-		LeanTween.value(gameObject, new System.Action<float>(setAlpha), 1f,0f, 0.3f);
+		LeanTween.value(gameObject, setAlpha, 1f,0f, 0.3f);
 
 		if (b_hide)
 		{

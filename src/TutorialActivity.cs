@@ -55,7 +55,7 @@ public class TutorialActivity : Activity {
 	void Awake()
     {
         // Throws if no object exists at /Canvas/TutoGUI when the component wakes.
-        Tuto_GUI = (GameObject.Find("/Canvas/TutoGUI") as GameObject).GetComponent<TutoGUI>();
+        Tuto_GUI = GameObject.Find("/Canvas/TutoGUI").GetComponent<TutoGUI>();
 	}
 
 	public void TypeTextMessage(string message, int character, string side = "left", bool b_hide = true, bool b_notify =false) {
@@ -71,7 +71,7 @@ public class TutorialActivity : Activity {
 
     public void setTutoGUI()
     {
-        Tuto_GUI = (GameObject.Find("/Canvas/TutoGUI") as GameObject).GetComponent<TutoGUI>();
+        Tuto_GUI = GameObject.Find("/Canvas/TutoGUI").GetComponent<TutoGUI>();
         Tuto_GUI.show();
     }
 }
