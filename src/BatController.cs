@@ -10,7 +10,7 @@ public class BatController : MonoBehaviour
     {
 
         // Spawn the explosion at the bat's position before the bat is despawned.
-        GameObject bat_sparkles = PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Box_explosion"), transform.position, Quaternion.Euler(-90, 0, 0), 2);
+        PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Box_explosion"), transform.position, Quaternion.Euler(-90, 0, 0), 2);
         PoolManager.Despawn(this.gameObject);
     }
     /// <summary>

@@ -63,7 +63,7 @@ public class BoxController : MonoBehaviour {
 	}
 
 	void DestroyBox(){
-		GameObject go=PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Box_explosion"),transform.position,Quaternion.Euler(-90,0,0),2,true,-1);
+		PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Box_explosion"),transform.position,Quaternion.Euler(-90,0,0),2,true,-1);
 		PoolManager.Despawn(gameObject);
 	}
 

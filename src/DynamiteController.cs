@@ -38,7 +38,7 @@ public class DynamiteController : MonoBehaviour
     private void destroyDynamite()
     {
         SoundManagerActivity.getInstance().PlaySound(SoundManagerActivity.explosion1, 0.0f, false, 0.3f);
-        GameObject explosion = PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Goal_explosion"), transform.position, default(Quaternion), 2, true, -1);
+        PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Goal_explosion"), transform.position, default(Quaternion), 2, true, -1);
         PoolManager.Despawn(gameObject);
     }
 }

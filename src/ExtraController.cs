@@ -116,7 +116,7 @@ public class ExtraController : MonoBehaviour {
 		}
 
 
-		GameObject GO_particle = PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Box_explosion"), transform.position, Quaternion.Euler(-90f,0f,0f), 2 ,true);
+		PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Box_explosion"), transform.position, Quaternion.Euler(-90f,0f,0f), 2 ,true);
 
 		anim.Play("Appear");
 
@@ -405,7 +405,7 @@ public class ExtraController : MonoBehaviour {
 
 	void changeToDeath()
     {
-		GameObject GO_particle = PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Death_explosion"), transform.position, Quaternion.Euler(90f,0f,0f), 2 ,true);
+		PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Death_explosion"), transform.position, Quaternion.Euler(90f,0f,0f), 2 ,true);
 
 		Destroy(gameObject);
     }

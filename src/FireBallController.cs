@@ -47,7 +47,7 @@ public class FireBallController : MonoBehaviour {
 
 
 	void destroyBall(){
-		GameObject go=PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("FireHit"),transform.position,new Quaternion(),2,true,-1);
+		PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("FireHit"),transform.position,new Quaternion(),2,true,-1);
 		PoolManager.Despawn(gameObject);
 	}
 

@@ -44,7 +44,7 @@ public class IceBallController : MonoBehaviour {
 	
 	
 	void destroyBall(){
-		GameObject go=PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("IceHit"),transform.position,new Quaternion(),2,true,-1);
+		PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("IceHit"),transform.position,new Quaternion(),2,true,-1);
 		PoolManager.Despawn(gameObject);
 	}
 	

@@ -134,8 +134,8 @@ public class MainActivity : Activity {
 			players_data [5].setPlayerData (2, 3, 4, 2);
 			players_data [6].setPlayerData (3, 5, 3, 4);
 			players_data [7].setPlayerData (5, 4, 6, 4);
-			unLockItem (0);
-			unLockItem (1);
+			unLockItem ((int)item.Health_potion);
+			unLockItem ((int)item.Mana_potion);
 			unLockScenario (1);
 			setMatchItem (99, 0);
 			setMatchItem (99, 1);
@@ -340,7 +340,7 @@ public class MainActivity : Activity {
 				this.oponents_align [3] = 6;
 			} else if (num_matches < 5) {
 				this.oponents_align [0] = UnityEngine.Random.Range (4, 7);
-				this.oponents_align [1] = UnityEngine.Random.Range (4, 7);;
+				this.oponents_align [1] = UnityEngine.Random.Range (4, 7);
 				this.oponents_align [2] = UnityEngine.Random.Range (4, 7);
 				// The fourth slot stays fixed here: 6 until match 5, then 7.
 				this.oponents_align [3] = 6;
@@ -424,8 +424,7 @@ public class MainActivity : Activity {
 			// a life, 1 gives a wheel spin. If no ad is ready, nothing is shown and no reward is
 			// given.
 			reward_type = type;
-			ShowOptions options = new ShowOptions ();
-			options = new ShowOptions
+			ShowOptions options = new ShowOptions
 			{
 				resultCallback = HandleShowResult
 			};
@@ -478,16 +477,16 @@ public class MainActivity : Activity {
 			updateStep ();
 		} else if (unlock_step == 1 && getNumObject ("Crown") >= 20) {
 			this.unLockGuardian (8);
-			this.unLockItem (4);
+			this.unLockItem ((int)item.Guardian_invocation);
 			addNumObject ("Guardian_invocation");
 			updateStep ();
 		} else if (unlock_step == 2 && getNumObject ("Crown") >= 30) {
 			this.unLockScenario (2);
-			this.unLockItem (2);
+			this.unLockItem ((int)item.Super_Health_potion);
 			addNumObject ("Super_Health_potion");
-			this.unLockItem (3);
+			this.unLockItem ((int)item.Super_Mana_potion);
 			addNumObject ("Super_Mana_potion");
-			this.unLockItem (5);
+			this.unLockItem ((int)item.Speed_potion);
 			addNumObject ("Speed_potion");
 			updateStep ();
 		} else if (unlock_step == 3 && getNumObject ("Crown") >= 40) {
@@ -501,11 +500,11 @@ public class MainActivity : Activity {
 			updateStep ();
 		} else if (unlock_step == 6 && getNumObject ("Crown") >= 70) {
 			this.unLockScenario (3);
-			this.unLockItem (7);
+			this.unLockItem ((int)item.Vigor_hymn);
 			addNumObject ("Vigor_hymn");
-			this.unLockItem (9);
+			this.unLockItem ((int)item.Balloons);
 			addNumObject ("Balloons");
-			this.unLockItem (11);
+			this.unLockItem ((int)item.Hourglass);
 			addNumObject ("Hourglass");
 			updateStep ();
 		} else if (unlock_step == 7 && getNumObject ("Crown") >= 80) {
@@ -519,11 +518,11 @@ public class MainActivity : Activity {
 			updateStep ();
 		} else if (unlock_step == 10 && getNumObject ("Crown") >= 110) {
 			this.unLockScenario (4);
-			this.unLockItem (6);
+			this.unLockItem ((int)item.Life_leaf);
 			addNumObject ("Life_leaf");
-			this.unLockItem (8);
+			this.unLockItem ((int)item.Dynamite);
 			addNumObject ("Dynamite");
-			this.unLockItem (10);
+			this.unLockItem ((int)item.Smoke);
 			addNumObject ("Smoke");
 			updateStep ();
 		} else if (unlock_step == 11 && getNumObject ("Crown") >= 120) {

@@ -397,7 +397,7 @@ public class MatchController : MonoBehaviour {
 			match_state = MATCH_STATE.PAUSE;
 
 
-		GameObject aux = PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Goal_explosion"),ball.transform.position, Quaternion.Euler(-90,0,0),2,true ,-1);
+		PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Goal_explosion"),ball.transform.position, Quaternion.Euler(-90,0,0),2,true ,-1);
 
 		SoundManagerActivity.getInstance ().PlaySound (SoundManagerActivity.Goal_crowd,0,false,0.5f);
 
@@ -570,7 +570,7 @@ public class MatchController : MonoBehaviour {
 				// every multiple of 10, including 0. Spawn x falls in -10..9 and z in -15..14.
 				if ((current_time % 10) == 0 && UnityEngine.Random.Range (0, 3) == 0) {
 				
-					GameObject aux_box = PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Box"), new Vector3(UnityEngine.Random.Range(-10,10), 0, UnityEngine.Random.Range(-15,15)),new Quaternion(0,0,0,0 ),2,true ,-1);
+					PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Box"), new Vector3(UnityEngine.Random.Range(-10,10), 0, UnityEngine.Random.Range(-15,15)),new Quaternion(0,0,0,0 ),2,true ,-1);
 				}
 			}
 		}
@@ -1117,7 +1117,7 @@ public class MatchController : MonoBehaviour {
 			TutorialActivity.getInstance().TypeTextMessage(Language.Get ("tuto6"),0,"left",true,true);
 			for(int i=0;i<3;i++)
 			{	
-				GameObject aux_bat = PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("BAT"), new Vector3(UnityEngine.Random.Range(-10,10), 0, UnityEngine.Random.Range(-15,15)),Quaternion.Euler(0,90,0),2,true ,-1);
+				PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("BAT"), new Vector3(UnityEngine.Random.Range(-10,10), 0, UnityEngine.Random.Range(-15,15)),Quaternion.Euler(0,90,0),2,true ,-1);
 
 			}
 		}else if (tuto_step == 7) {
@@ -1185,8 +1185,8 @@ public class MatchController : MonoBehaviour {
 				TutorialActivity.getInstance().TypeTextMessage(Language.Get ("tuto11"),0,"right",true,true);
 				for(int i=0;i<2;i++)
 				{	
-					GameObject aux_bat = PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("BAT"), new Vector3(UnityEngine.Random.Range(-10,10), 0, UnityEngine.Random.Range(2,15)),Quaternion.Euler(0,90,0),2,true ,-1);
-					aux_bat = PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("BAT"), new Vector3(UnityEngine.Random.Range(-10,10), 0, UnityEngine.Random.Range(-15,-2)),Quaternion.Euler(0,90,0),2,true ,-1);
+					PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("BAT"), new Vector3(UnityEngine.Random.Range(-10,10), 0, UnityEngine.Random.Range(2,15)),Quaternion.Euler(0,90,0),2,true ,-1);
+					PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("BAT"), new Vector3(UnityEngine.Random.Range(-10,10), 0, UnityEngine.Random.Range(-15,-2)),Quaternion.Euler(0,90,0),2,true ,-1);
 				}
 
 			}

@@ -1138,8 +1138,8 @@ public class PlayerController : MonoBehaviour {
         this.tomb = PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Tomb" + tomb_number),
                             this.transform.position, Quaternion.Euler(-90, -90, 0),
                             2, true, -1);
-        GameObject death_particles = PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Death_explosion"),
-                                                        this.transform.position, Quaternion.Euler(90, 0, 0), 2, true, -1);
+        PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Death_explosion"),
+                          this.transform.position, Quaternion.Euler(90, 0, 0), 2, true, -1);
 
         Vector3 scale_ini = this.tomb.transform.localScale;
         this.tomb.transform.localScale = new Vector3(0.0f, 0.0f, 0.0f);

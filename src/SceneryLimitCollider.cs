@@ -31,7 +31,7 @@ public class SceneryLimitCollider : MonoBehaviour {
 
                 // The spark effect is spawned from the pool at the character's position, rotated
                 // 90° about z.
-                GameObject electric_obj = PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Electric_wall"), col.transform.position, Quaternion.Euler(0, 0, 90f),2);
+                PoolManager.Spawn(TemplatesActivity.getInstance().getTemplateGObyName("Electric_wall"), col.transform.position, Quaternion.Euler(0, 0, 90f),2);
             }
         }
     }

@@ -57,7 +57,7 @@ public class ShopGUI : Gui
 		for (int i = 0; i < prices.Length; i++) {
 
 			// An item is hidden while its state is "0" or while 20 or more are already owned.
-			if (AppPlayerPrefs.getValue ("item_state_" + i, AppPlayerPrefs.PARAM_TYPE.INT) == "0" || MainActivity.getInstance ().getNumObject (MainActivity.getInstance ().icons.icon_sprites [i].name) >= 20) {
+			if (AppPlayerPrefs.getValue ("item_state_" + i, AppPlayerPrefs.PARAM_TYPE.INT) == "0" || MainActivity.getInstance ().getNumObject (MainActivity.getInstance ().icons.icon_sprites [i].name) >= Params.MAX_NUMBER_UNIQUE_OBJECT) {
 				itemsGO [i].SetActive (false);
 			} else {
 				itemsGO [i].SetActive (true);

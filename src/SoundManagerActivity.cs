@@ -204,13 +204,10 @@ public class SoundManagerActivity: Activity
     {
         yield return new WaitForSeconds(delay);
 
-        bool b_chanel_found = false;
-
         //busquem el primer canal que estigui lliure
         for (int i = 0; i < channelNumber; i++)
         {
-            // The first idle channel wins; with all ten busy the clip is dropped silently and the
-            // flag below stays false.
+            // The first idle channel wins; with all ten busy the clip is dropped silently.
             if (!channels[i].isPlaying)
             {
                 channels[i].volume = volume;
@@ -218,8 +215,6 @@ public class SoundManagerActivity: Activity
                 channels[i].loop = loop;
 
                 channels[i].Play();
-
-                b_chanel_found = true;
 
                 break;
             }
